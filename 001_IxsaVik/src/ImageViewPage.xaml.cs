@@ -1,0 +1,124 @@
+using System;
+using System.ComponentModel;
+using System.IO;
+using System.Runtime.CompilerServices;
+using Acr.UserDialogs;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace IxsaVik
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class ImageViewPage : ContentPage
+    {
+        private bool _IsPath = false;
+        private string _Base64Image = string.Empty;
+        private string _ImagePath = string.Empty;
+
+        public ImageViewPage(string base64picture, bool isPath = false)
+        {
+            #region MyRegion
+            if (!isPath)
+            {
+                _Base64Image = base64picture;
+            }
+            else
+            {
+                _ImagePath = base64picture;
+            }
+
+            _IsPath = isPath;
+            this.BindingContext = new ImageFullViewPageViewModel();
+
+            InitializeComponent();
+            #endregion
+        }
+
+        protected async override void OnAppearing()
+        {
+            try
+            {
+                var viewModel = (ImageFullViewPageViewModel)this.BindingContext;
+                if (!_IsPath)
+                {
+                    viewModel.Base64Image = _Base64Image;
+                }
+                else
+                {
+                    viewModel.ImagePath = _ImagePath;
+                }
+            }
+            catch (Exception ex)
+            {
+                await UserDialogs.Instance.AlertAsync(ex.Message, "提示", "确定");
+            }
+        }
+    }
+
+    public class ImageFullViewPageViewModel : INotifyPropertyChanged
+    {
+        private string imagePath = string.Empty;
+        private string _Base64Image = string.Empty;
+        private ImageSource image;
+        public ImageFullViewPageViewModel()
+        {
+        }
+
+        public string ImagePath
+        {
+            get
+            {
+                return imagePath;
+            }
+            set
+            {
+                imagePath = value;
+                OnPropertyChanged("ImagePath");
+                Image = ImageSource.FromUri(new Uri(imagePath));
+            }
+        }
+
+        public string Base64Image
+        {
+            get
+            {
+                return _Base64Image;
+            }
+            set
+            {
+                _Base64Image = value;
+                OnPropertyChanged("ImageBase64");
+                var memoryStream = new MemoryStream(Convert.FromBase64String(_Base64Image));
+                Image = ImageSource.FromStream(() => memoryStream);
+            }
+        }
+
+        public ImageSource Image
+        {
+            get
+            {
+                return image;
+            }
+            set
+            {
+                image = value;
+                OnPropertyChanged("Image");
+            }
+        }
+
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        /// <summary>
+        /// Prop Changed Notify.
+        /// </summary>
+        /// <param name="propertyName">Property name.</param>
+        protected void OnPropertyChanged([CallerMemberName] string propertyName = null)
+        {
+            PropertyChangedEventHandler handler = PropertyChanged;
+            if (handler != null)
+            {
+                handler(this, new PropertyChangedEventArgs(propertyName));                
+            }
+        }
+    }
+}

@@ -1,0 +1,12 @@
+using Xamarin.Forms;
+
+namespace IxsaVik
+{
+    public class MyFrame : Frame
+    {
+        public MyFrame() : base()
+        {
+            
+        }
+    }
+}

@@ -1,0 +1,330 @@
+using System;
+using System.ComponentModel;
+using System.Collections.Generic;
+using IxsaVik.Core;
+using Newtonsoft.Json;
+using IxsaVik.ViewModel.ModelDefine;
+using System.Threading.Tasks;
+using Xamarin.Forms;
+using IxsaVik.Entity;
+using System.Runtime.CompilerServices;
+using Acr.UserDialogs;
+using IxsaVik.Model;
+
+namespace IxsaVik.ViewModel
+{
+     /// <summary>
+     /// Holds the fault list and one opened event, and sends accept and complete requests.
+     /// xListItems and xEventOne raise no PropertyChanged, so a bound view is not told when a load
+     /// replaces them.
+     /// </summary>
+     public class EventListPageVIewModel: INotifyPropertyChanged
+    {
+        #region 模型
+        public event PropertyChangedEventHandler PropertyChanged;
+        /// <summary>
+        /// 发出事件;
+        /// </summary>
+        /// <param name="propertyName"></param>
+        private void OnPropertyChanged([CallerMemberName] string propertyName = null)
+        {
+            // Copying the handler first means a subscriber removed between the check and the call
+            // cannot cause a null invocation.
+            var changed = PropertyChanged;
+            changed?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+        }
+
+        public EventOne xEventOne { set; get; }
+
+        public List<EventOne> xListItems { set; get; }
+
+        #endregion
+
+
+        #region 异步调用
+
+
+        /// <summary>
+        /// 初始化故障列表/查询;
+        /// </summary>
+        /// <returns>The list.</returns>
+        public async Task LoadEventList()
+        {
+
+            try
+            {
+                HttpHelper http = new HttpHelper();
+                string url = @"EventApi/LoadEvents";
+                // This is a fixed query: page 1 only, at most 300 rows, with the quick-query value
+                // '21' on the code table. Events past the 300th row are never fetched.
+                string _json = @"{
+        xKeywords: '', xPageInfo: {
+        xPageIndex: 1,
+        xPageSize: 300
+
+    }, xSortItems: [], xSortOptions: [], xQueryItems: [{
+        xControlParameters: [
+        { xPropertyName: 'xTableMapping', xPropertyValue: 'd_custom_query' },
+        { xPropertyName: 'xValueColumnMapping', xPropertyValue: 'P_Guid' }],
+        xQueryField: '**',
+        xQuerySqlKey: null,
+        xQueryTitle: '快捷查询',
+        xQueryType: '选择框业务条件-码表',
+        xQueryTypeForPage: 'select2',
+        xQueryValue: '21'
+    }]
+}";
+
+                HttpResult re = await http.PostObjectWithProxy(url, _json, NiAppBase.CurrentUser);
+
+                if (re.IsSuccessStatusCode)
+                {
+                    // A null body becomes the default no-result message, so the parse below always
+                    // gets a string.
+                    re.Result = re.Result ?? NiAppBase.Default_Http_NoResult_Message;
+
+                 
+                  
+
+
+                    var obj = JsonConvert.DeserializeObject<Newtonsoft.Json.Linq.JContainer>(re.Result);
+
+                    // Only a JSON object is read. For an array body, or an object without
+                    // xRecordSet, xListItems keeps its previous value.
+                    if (obj.Type == Newtonsoft.Json.Linq.JTokenType.Object)
+                    {
+                        // ErrorMessage is checked before AlarmMessage. A non-blank value in either
+                        // one throws before the list is touched.
+                        if (!(obj["ErrorMessage"] ?? string.Empty).CheckStringIsNone())
+                        {
+                            throw new Exception(obj["ErrorMessage"].ToString());
+                        }
+                        if (!(obj["AlarmMessage"] ?? string.Empty).CheckStringIsNone())
+                        {
+                            throw new Exception(obj["AlarmMessage"].ToString());
+                        }
+
+                        //转换成实体;
+                        if (obj["xRecordSet"] != null)
+                        {
+                            xListItems = JsonConvert.DeserializeObject<List<EventOne>>((obj["xRecordSet"]).ToStringWithTry());
+                        }
+                    }
+
+                }
+                else
+                {
+                    #region 请求错误
+
+                    // On a failed status, the transport exception is rethrown as it is. Otherwise
+                    // ErrorMsg is added to the message when it is non-empty.
+                    if (re.Exception != null)
+                    {
+                        throw re.Exception;
+                    }
+
+                    if (re.ErrorMsg.Length > 0)
+                    {
+                        throw new Exception("连接服务器出错;(" + re.ErrorMsg + ")");
+                    }
+                    else
+                    {
+                        throw new Exception("连接服务器出错");
+                    }
+
+                    #endregion
+                }
+            }
+            catch (Exception ex)
+            {
+
+                throw ex;
+            }
+        }
+
+
+
+        /// <summary>
+        /// 初始化事件信息;
+        /// </summary>
+        /// <returns></returns>
+        public async Task LoadOne(string id)
+        {
+
+            try
+            {
+                HttpHelper http = new HttpHelper();
+                string url = @"Event/GetOne?eventid="+id;
+
+                HttpResult re = await http.GetObjectWithProxy(url, NiAppBase.CurrentUser);
+
+                if (re.IsSuccessStatusCode)
+                {
+                    re.Result = re.Result ?? NiAppBase.Default_Http_NoResult_Message;
+                    var obj = JsonConvert.DeserializeObject<Newtonsoft.Json.Linq.JContainer>(re.Result);
+
+                    // Unlike the list, the whole response body is mapped onto EventOne, not a
+                    // nested field.
+                    if (obj.Type == Newtonsoft.Json.Linq.JTokenType.Object)
+                    {
+                        if (!(obj["ErrorMessage"] ?? string.Empty).CheckStringIsNone())
+                        {
+                            throw new Exception(obj["ErrorMessage"].ToString());
+                        }
+                        if (!(obj["AlarmMessage"] ?? string.Empty).CheckStringIsNone())
+                        {
+                            throw new Exception(obj["AlarmMessage"].ToString());
+                        }
+
+
+                        //转换成实体;
+                        xEventOne = JsonConvert.DeserializeObject<EventOne>(re.Result);
+                    }
+
+                }
+                else
+                {
+                    #region 请求错误
+
+                    if (re.Exception != null)
+                    {
+                        throw re.Exception;
+                    }
+
+                    if (re.ErrorMsg.Length > 0)
+                    {
+                        throw new Exception("连接服务器出错;(" + re.ErrorMsg + ")");
+                    }
+                    else
+                    {
+                        throw new Exception("连接服务器出错");
+                    }
+
+                    #endregion
+                }
+            }
+            catch (Exception ex)
+            {
+
+                throw ex;
+            }
+        }
+
+
+
+
+        /// <summary>
+        /// 故障列表 => 全接受;
+        /// </summary>
+        /// <returns></returns>
+        public async Task AcceptAll()
+        {
+            try
+            {
+                HttpHelper http = new HttpHelper();
+                string url = @"Event/AcceptAll";
+
+                // A non-success status returns normally. Only exceptions from the call itself
+                // reach the caller.
+                HttpResult re = await http.GetObjectWithProxy(url, NiAppBase.CurrentUser);
+
+
+                if (re.IsSuccessStatusCode)
+                {
+
+                    re.Result = re.Result ?? string.Empty;
+                    
+
+                }
+            }
+            catch (Exception ex)
+            {
+
+                throw ex;
+            }
+        }
+
+
+
+
+
+        /// <summary>
+        /// 故障信息 => 接受单次故障;
+        /// </summary>
+        /// <returns></returns>
+        public async Task AcceptOne(string id)
+        {
+            try
+            {
+                
+               
+                HttpHelper http = new HttpHelper();
+                // Accepts the single event given by id through the AcceptAllOne endpoint. The id
+                // is appended to the query string as given.
+                string url = @"Event/AcceptAllOne?id="+id;
+
+                HttpResult re = await http.GetObjectWithProxy(url, NiAppBase.CurrentUser);
+
+
+                if (re.IsSuccessStatusCode)
+                {
+
+                    re.Result = re.Result ?? string.Empty;
+                   
+
+                }
+            }
+            catch (Exception ex)
+            {
+
+                throw ex;
+            }
+        }
+
+
+
+
+        /// <summary>
+        /// 故障 => 事件完成;
+        /// </summary>
+        /// <returns></returns>
+        public async Task ComplateOne(string id)
+        {
+            try
+            {
+                HttpHelper http = new HttpHelper();
+                // The body carries only xGuid taken from id. For example, id "abc" gives { xGuid:
+                // 'abc' }.
+                string _json = @"{
+    xGuid: '" + id + "'\r\n" +
+"}";
+
+                string url = @"Event/UpdateCompleted";
+
+              
+
+
+
+                HttpResult re = await http.PostObjectWithProxy(url, _json, NiAppBase.CurrentUser);
+
+                if (re.IsSuccessStatusCode)
+                {
+                    re.Result = re.Result ?? string.Empty;
+                 
+
+                }
+            }
+            catch (Exception ex)
+            {
+
+                throw ex;
+            }
+        }
+
+
+
+        #endregion
+
+       
+    }
+}

@@ -1,0 +1,42 @@
+using System;
+using Android.Content;
+using Android.Graphics;
+using Android.Graphics.Drawables;
+using Android.Graphics.Drawables.Shapes;
+using Android.Views;
+using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
+using IxsaVik.Control;
+
+[assembly: ExportRenderer(typeof(NewButton), typeof(IxsaVik.Droid.NewButtonRenderer))]
+namespace IxsaVik.Droid
+{
+	public class NewButtonRenderer : ButtonRenderer
+	{
+		public NewButtonRenderer(Context context) : base(context)
+		{
+		}
+
+		protected override void OnElementChanged(ElementChangedEventArgs<Button> e)
+		{
+			base.OnElementChanged(e);
+			var TestButton = e.NewElement as NewButton;
+			// Only Down and Up are forwarded; a cancelled touch, such as one taken over by a
+			// scroll, never calls OnReleased.
+			Control.Touch += delegate (object sender, Android.Views.View.TouchEventArgs args)
+			{
+				//按下按钮触发
+				if (args.Event.Action == MotionEventActions.Down)
+				{
+					TestButton.OnPressed();
+				}
+
+				//释放按钮触发
+				else if (args.Event.Action == MotionEventActions.Up)
+				{
+					TestButton.OnReleased();
+				}
+			};
+		}
+	}
+}
