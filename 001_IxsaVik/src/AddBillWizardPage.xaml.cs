@@ -5,6 +5,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using ZXing.Net.Mobile.Forms;
 using System.Collections.ObjectModel;
+using ModelDefine = IxsaVik.ViewModel.ModelDefine;
 namespace IxsaVik
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]

@@ -1,6 +1,5 @@
 using IxsaVik.CustomControls;
 using IxsaVik.Entity;
-using IxsaVik.Resx;
 using IxsaVik.ViewModel;
 using System;
 using System.Threading.Tasks;

@@ -5,7 +5,6 @@ using FFImageLoading.Work;
 using IxsaVik.Core;
 using IxsaVik.CustomControls;
 using IxsaVik.Entity;
-using IxsaVik.Resx;
 using IxsaVik.ViewModel;
 using Plugin.Badge;
 using Plugin.Badge.Abstractions;

@@ -47,7 +47,7 @@ namespace IxsaVik
             {
                 // The loading overlay is hidden on both paths, so a failure never leaves it on
                 // screen.
-                App.ShowLoading();
+                App.ShowLoading(true);
                 await model.AcceptAll();
                 await LoadList();
                 App.ShowLoading(false);
@@ -70,7 +70,7 @@ namespace IxsaVik
                 // BindingContext is set before loading; ItemsSource is only assigned after a
                 // successful load, so a failed load keeps the previous rows.
                 BindingContext = model.xListItems;
-                App.ShowLoading();
+                App.ShowLoading(true);
                 await model.LoadEventList();
                 xList.ItemsSource = model.xListItems;
                 App.ShowLoading(false);

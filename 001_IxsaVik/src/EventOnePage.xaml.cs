@@ -1,7 +1,5 @@
 using Acr.UserDialogs;
 using IxsaVik.Entity;
-using IxsaVik.Entity.Response;
-using IxsaVik.Resources;
 using IxsaVik.ViewModel;
 using System;
 using System.CodeDom.Compiler;

@@ -36,7 +36,7 @@ namespace IxsaVik
                 try
                 {
                     ResultModel result = null;
-                    App.ShowLoading(show: true);
+                    App.ShowLoading(isRunning: true);
                     try
                     {
                         result = await LoginHelper.ToCheckUnitNumber(NiAppBase.UnitNumber);
@@ -47,7 +47,7 @@ namespace IxsaVik
                     }
                     finally
                     {
-                        App.ShowLoading(show: false);
+                        App.ShowLoading(isRunning: false);
                     }
 
                     if (result == null || result.ResultType != ResultType.Success)
@@ -80,7 +80,7 @@ namespace IxsaVik
                     {
                         ResultModel result = null;
                         System.Net.Cookie cookie = null;
-                        App.ShowLoading(show: true);
+                        App.ShowLoading(isRunning: true);
                         try
                         {
                             cookie = CookieHelper.GetCookieFromStore("lorvitraApp_userlogin");
@@ -91,7 +91,7 @@ namespace IxsaVik
                         }
                         finally
                         {
-                            App.ShowLoading(show: false);
+                            App.ShowLoading(isRunning: false);
                         }
 
                         string cVal = System.Web.HttpUtility.UrlDecode(cookie.Value ?? string.Empty);

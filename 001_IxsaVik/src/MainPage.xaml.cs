@@ -1,7 +1,6 @@
 using System;
 using System.Threading.Tasks;
 using System.Web;
-using System.Web.Services.Description;
 using IxsaVik.Entity;
 using IxsaVik.ViewModel;
 using Xamarin.Forms;

@@ -1,6 +1,4 @@
-using IxsaVik.Config;
 using IxsaVik.Entity;
-using IxsaVik.Utils;
 using IxsaVik.ViewModel;
 using Plugin.Iconize;
 using System;

@@ -15,7 +15,6 @@ namespace IxsaVik
 {
     // Learn more about making custom code visible in the Xamarin.Forms previewer
     // by visiting https://aka.ms/xamarinforms-previewer
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ViewOnePage : ContentPage,ICameraCallback
     {
         private async void CallDoWorkflowAction(Object sender, EventArgs e)

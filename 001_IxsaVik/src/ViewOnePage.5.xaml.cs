@@ -4,7 +4,6 @@ using IxsaVik.Camera;
 using IxsaVik.CustomControls;
 using IxsaVik.Extensions;
 using IxsaVik.FormPlugin;
-using IxsaVik.Voice;
 using IxsaVik.XamlMarkupExtensions;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

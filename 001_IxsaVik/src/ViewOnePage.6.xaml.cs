@@ -2,13 +2,8 @@ using FFImageLoading;
 using FFImageLoading.Forms;
 using FFImageLoading.Transformations;
 using IxsaVik.Camera;
-using IxsaVik.Constant;
 using IxsaVik.CustomControls;
 using IxsaVik.Extensions;
-using IxsaVik.Manager;
-using IxsaVik.Models;
-using IxsaVik.NiModel;
-using IxsaVik.Utils;
 using Xamarin.Forms;
 
 namespace IxsaVik

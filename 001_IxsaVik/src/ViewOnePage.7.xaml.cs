@@ -8,7 +8,6 @@ using Xamarin.Forms.Xaml;
 
 namespace IxsaVik
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ViewOnePage : ContentPage, ICameraCallback
     {
     }

@@ -6,7 +6,6 @@ using Xamarin.Forms;
 using IxsaVik.Entity;
 using Xam.Plugin.TabView;
 using IxsaVik.Model;
-using IxsaVik.View;
 
 namespace IxsaVik.Entity
 {

@@ -1,13 +1,10 @@
 using System;
 using System.Windows.Input;
 using Xamarin.Forms;
-using IxsaVik.View;
 using IxsaVik.DependencyServiceModel;
 
 using Newtonsoft.Json;
 using System.Threading.Tasks;
-using IxsaVik.LocalDatabase;
-using IxsaVik.Self;
 using IxsaVik.ViewModel.ModelDefine;
 using IxsaVik.Entity;
 using IxsaVik.Core;

@@ -1,8 +1,6 @@
 using System;
 using Xamarin.Forms;
-using IxsaVik.View;
 using IxsaVik.DependencyServiceModel;
-using IxsaVik.LocalDatabase;
 using Newtonsoft.Json;
 using IxsaVik.Core;
 using IxsaVik.Model;

@@ -1,7 +1,6 @@
 using IxsaVik.Core;
 using IxsaVik.Entity;
 using IxsaVik.FormPlugin;
-using IxsaVik.View;
 using IxsaVik.ViewModel.ModelDefine;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;

@@ -1,4 +1,3 @@
-using IxsaVik.ViewModel.ServiceProxy.Implement;
 using System.Collections.Generic;
 
 namespace IxsaVik.ViewModel.ModelDefine

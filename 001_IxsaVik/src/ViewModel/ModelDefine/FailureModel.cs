@@ -1,7 +1,5 @@
 using Newtonsoft.Json;
 using IxsaVik.Core;
-using IxsaVik.View;
-using IxsaVik.View.ListitemTemplates;
 using System.Collections.Generic;
 using IxsaVik.Entity;
 
