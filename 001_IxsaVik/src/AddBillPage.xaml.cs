@@ -413,7 +413,7 @@ namespace IxsaVik
                             {
                                 // The whole file is read into memory before it is sent.
                                 var fileStream = new MemoryStream(File.ReadAllBytes(item.xPath));
-                                var requesturl = "https://www.upload-host.example/w8/MonoProxy/PostUploadFileApp";
+                                var requesturl = NiServers.UploadURL + "/w8/MonoProxy/PostUploadFileApp";
                                 content.Add(new StreamContent(fileStream), "file", contentfile);
                                 content.Add(new StringContent("enid"), NiAppBase.UnitNumber);
                                 content.Add(new StringContent("id"), this.currentBillId);

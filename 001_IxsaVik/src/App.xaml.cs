@@ -98,7 +98,7 @@ namespace IxsaVik
                 {
                     var http = new Core.HttpHelper();
                     var apiUrl = "/w8/MonoProxy/UpdateJiGuangRegId?entid=" + NiAppBase.UnitNumber + "&userid=" + NiAppBase.CurrentUser.xUserId + "&jiguangid=" + JiGuangRegId + "&token=YOUR_API_TOKEN";
-                    var result = await http.GetObject("https://www.service.example" + apiUrl);
+                    var result = await http.GetObject(NiServers.BaseURL + apiUrl);
 
                     if (result.IsSuccessStatusCode)
                     {

@@ -49,7 +49,7 @@ namespace IxsaVik.Core
         }
         public static string UriRoute(string pathAndQuery)
         {
-            return string.Format("{0}/{1}", "https://www.service.example".TrimEnd('/'), pathAndQuery.TrimStart('/'));
+            return string.Format("{0}/{1}", NiServers.BaseURL.TrimEnd('/'), pathAndQuery.TrimStart('/'));
         }
 
 

@@ -9,6 +9,11 @@ namespace IxsaVik.Entity
         /// 服务地址（默认为正式地址；运行环境可指向其他地址）
         /// </summary>
         public static string BaseURL { get; set; } = "https://www.service.example";
+
+        /// <summary>
+        /// 上传文件的服务地址
+        /// </summary>
+        public static string UploadURL { get; set; } = "https://www.upload-host.example";
     }
 
     /// <summary>

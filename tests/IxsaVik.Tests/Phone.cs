@@ -1,0 +1,56 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+
+namespace IxsaVik.Tests
+{
+    /// <summary>Runs the launcher as a process on its own new data folder and types lines into it.</summary>
+    public class Phone
+    {
+        public static readonly string Root = FindRoot();
+        public string DataDir { get; } = Path.Combine(Path.GetTempPath(), "ixsavik-test-" + Guid.NewGuid().ToString("N"));
+        public string Server { get; }
+
+        public Phone(string server) { Server = server; }
+
+        static string FindRoot()
+        {
+            var dir = AppContext.BaseDirectory;
+            while (!File.Exists(Path.Combine(dir, "IxsaVik.sln"))) dir = Path.GetDirectoryName(dir.TrimEnd(Path.DirectorySeparatorChar));
+            return dir;
+        }
+
+        static string Configuration => new DirectoryInfo(AppContext.BaseDirectory).Parent.Name;
+
+        public static int FreePort()
+        {
+            var l = new TcpListener(IPAddress.Loopback, 0);
+            l.Start();
+            var port = ((IPEndPoint)l.LocalEndpoint).Port;
+            l.Stop();
+            return port;
+        }
+
+        /// <summary>Types the lines (then quit) and returns everything the screen showed.</summary>
+        public string Run(params string[] lines)
+        {
+            var dll = Path.Combine(Root, "stubs", "Launcher", "bin", Configuration, "net10.0", "Launcher.dll");
+            var psi = new ProcessStartInfo("dotnet", $"\"{dll}\" --server {Server} --data \"{DataDir}\"")
+            {
+                RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false,
+                StandardOutputEncoding = System.Text.Encoding.UTF8,
+            };
+            using var p = Process.Start(psi);
+            p.ErrorDataReceived += (s, e) => { };
+            p.BeginErrorReadLine();
+            foreach (var line in lines) p.StandardInput.WriteLine(line);
+            p.StandardInput.WriteLine("quit");
+            p.StandardInput.Close();
+            var output = p.StandardOutput.ReadToEnd();
+            if (!p.WaitForExit(120000)) p.Kill(true);
+            return output;
+        }
+    }
+}
