@@ -70,11 +70,11 @@ namespace IxsaVik
                     this.Navigation.InsertPageBefore(new CheckUnitNumberPage(), this);
                 }
 
-                if (!NiAppBase.IsUserLoggedIn)
+                if (NiAppBase.IsExistsForUnitNumber && !NiAppBase.IsUserLoggedIn)
                 {
                     this.Navigation.InsertPageBefore(new Login(), this);
                 }
-                else
+                else if (NiAppBase.IsExistsForUnitNumber)
                 {
                     try
                     {

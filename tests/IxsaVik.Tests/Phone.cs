@@ -10,10 +10,13 @@ namespace IxsaVik.Tests
     public class Phone
     {
         public static readonly string Root = FindRoot();
-        public string DataDir { get; } = Path.Combine(Path.GetTempPath(), "ixsavik-test-" + Guid.NewGuid().ToString("N"));
+        public string DataDir { get; private set; } = Path.Combine(Path.GetTempPath(), "ixsavik-test-" + Guid.NewGuid().ToString("N"));
         public string Server { get; }
 
         public Phone(string server) { Server = server; }
+
+        /// <summary>The same phone (its stored data) against another server.</summary>
+        public Phone WithData(Phone other) { DataDir = other.DataDir; return this; }
 
         static string FindRoot()
         {
