@@ -99,7 +99,7 @@ static class Program
     static void Refresh(Element e)
     {
         if (e is ListView lv) ((IListViewController)lv).SendRefreshing();
-        else ((IElementController)e).SetValueFromRenderer(RefreshView.IsRefreshingProperty, true);
+        else ((IElementController)Descendants(e).OfType<RefreshView>().First()).SetValueFromRenderer(RefreshView.IsRefreshingProperty, true);
     }
 
     static void Tap(Element e)

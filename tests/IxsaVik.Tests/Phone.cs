@@ -37,6 +37,8 @@ namespace IxsaVik.Tests
         }
 
         /// <summary>Types the lines (then quit) and returns everything the screen showed.</summary>
+        public string Run(string[] lines, string[] first) => Run(System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Concat(first, lines)));
+
         public string Run(params string[] lines)
         {
             var dll = Path.Combine(Root, "stubs", "Launcher", "bin", Configuration, "net10.0", "Launcher.dll");
