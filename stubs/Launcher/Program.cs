@@ -116,6 +116,12 @@ static class Program
                 tap.SendTapped(view);
                 return;
             }
+            else if (v is Cell cell && cell.Parent is ListView list)
+            {
+                var items = ((System.Collections.IEnumerable)list.ItemsSource).Cast<object>().ToList();
+                ((IListViewController)list).NotifyRowTapped(items.IndexOf(cell.BindingContext), cell);
+                return;
+            }
         throw new InvalidOperationException("nothing to tap");
     }
 
@@ -178,7 +184,7 @@ static class Program
             case Entry en: line = "<" + (en.IsPassword && !string.IsNullOrEmpty(en.Text) ? "***" : en.Text) + "|" + en.Placeholder + ">"; Targets.Add((e, en.Placeholder)); break;
             case Editor ed: line = "<" + ed.Text + "|" + ed.Placeholder + ">"; Targets.Add((e, ed.Placeholder)); break;
             case Switch sw: line = "(" + (sw.IsToggled ? "on" : "off") + ")"; Targets.Add((e, null)); break;
-            case Plugin.Iconize.IconImage icon: line = "icon " + icon.Icon; break;
+            case Plugin.Iconize.IconImage icon: line = "icon " + icon.Icon + (icon.IconColor == Color.Default ? "" : " " + icon.IconColor.ToHex()); break;
             case Image img: line = "image " + Source(img.Source); break;
             case WebView wv: line = "web " + WebText(e, wv); break;
             case ActivityIndicator ai: line = ai.IsRunning ? "(busy)" : null; break;

@@ -55,6 +55,10 @@ partial class Store
             ["Home/PostCheckLoginNoDES"] = Login,
             ["SConfig/GetBatch"] = Config,
             ["WeixinHome/GetWeixinHomeInfo"] = HomeInfo,
+            ["MonitorTreeView/LoadTreeNodeRealtimeState"] = RealtimeState,
+            ["MonitorDeviceList/LoadDeviceList"] = DeviceList,
+            ["MonitorTreeView/GetOne"] = DeviceOne,
+            ["CIReport/GetCIReportOne"] = Report,
         };
     }
 

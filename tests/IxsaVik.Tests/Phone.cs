@@ -36,6 +36,9 @@ namespace IxsaVik.Tests
             return port;
         }
 
+        /// <summary>The screens of a run: the first shown at start, then one after each command, in order.</summary>
+        public static string[] Screens(string output) => System.Text.RegularExpressions.Regex.Split(output, "(?m)^> ");
+
         /// <summary>Types the lines (then quit) and returns everything the screen showed.</summary>
         public string Run(string[] lines, string[] first) => Run(System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Concat(first, lines)));
 

@@ -12,12 +12,12 @@ namespace IxsaVik.XamlMarkupExtensions
         public object Convert(object value, Type targetType,
               object parameter, CultureInfo culture)
         {
-            // True only when the value is null or its string form is empty; e.g. null and "" give
-            // true, "0" gives false.
+            // True only when the value has a non-empty string form, so a bound label shows only
+            // with a value; e.g. null and "" give false, "0" gives true.
             if (string.IsNullOrEmpty(value?.ToString()))
-                return true;
-            else
                 return false;
+            else
+                return true;
         }
         public object ConvertBack(object value, Type targetType,
             object parameter, CultureInfo culture)
