@@ -59,6 +59,11 @@ partial class Store
             ["MonitorDeviceList/LoadDeviceList"] = DeviceList,
             ["MonitorTreeView/GetOne"] = DeviceOne,
             ["CIReport/GetCIReportOne"] = Report,
+            ["EventApi/LoadEvents"] = LoadEvents,
+            ["Event/GetOne"] = EventOne,
+            ["Event/AcceptAll"] = AcceptAll,
+            ["Event/AcceptAllOne"] = AcceptOne,
+            ["Event/UpdateCompleted"] = Complete,
         };
     }
 
