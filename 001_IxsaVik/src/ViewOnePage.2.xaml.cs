@@ -208,7 +208,7 @@ namespace IxsaVik
             {
                 HttpHelper xHttpHelper = new HttpHelper();
                 //获取action
-                HttpResult xResult = await xHttpHelper.GetObjectWithProxy("FailureModel/GetFMEAListByPid?pid=" + billId + "&wizardId=" + model.datas.xWizardId, NiAppBase.CurrentUser);
+                HttpResult xResult = await xHttpHelper.GetObjectWithProxy("FailureModel/GetFMEAListByPid?pid=" + billId + "&wizardId=" + model.datas?.xWizardId, NiAppBase.CurrentUser);
                 if (xResult.IsSuccessStatusCode)
                 {
                     xResult.Result = xResult.Result ?? NiAppBase.Default_Http_NoResult_Message;

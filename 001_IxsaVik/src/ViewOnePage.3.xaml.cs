@@ -71,13 +71,13 @@ namespace IxsaVik
                 await UserDialogs.Instance.AlertAsync(err.Message, DialogTitle.信息.ToString(), DialogButtonText.确定.ToString());
                 WorkListPage page = new WorkListPage(this.flowType);
                 var dd = this.Navigation.NavigationStack.ToList();
-                // Start at 1 so the root page stays and every page above it is removed before the
-                // task list is pushed, leaving root, then the task list.
+                await this.Navigation.PushAsync(page);
+                // Start at 1 so the root page stays and every page that was above it is removed
+                // once the task list is pushed, leaving root, then the task list.
                 for (var i = 1; i < dd.Count; i++)
                 {
                     this.Navigation.RemovePage(dd[i]);
                 }
-                await this.Navigation.PushAsync(page);
             }
         }
 

@@ -55,6 +55,13 @@ namespace IxsaVik
                 };
                 lblTime.SetBinding(Label.TextProperty, "CreateTime");
                 headerLayout.Children.Add(lblTime);
+
+                var lblContent = new Label
+                {
+                    VerticalOptions = LayoutOptions.Center
+                };
+                lblContent.SetBinding(Label.TextProperty, "ContentText");
+                headerLayout.Children.Add(lblContent);
                 grid.Children.Add(headerLayout);
 
                 // DownsampleToViewSize decodes the picture at the 100x100 request instead of full

@@ -35,6 +35,11 @@ namespace IxsaVik
         {
             model = new ViewOnePageViewModel(this);
             InitializeComponent();
+            xCommentList.ItemTemplate = CreateUploadItemTemplate();
+            xListCanActions.ItemTemplate = CreateActionButtonTemplate();
+            CurrentSeletedQucikUserButtons.ItemTemplate = CreateSelectedItemTemplate();
+            QucikUserButtons.ItemTemplate = CreateDrawingItemTemplate();
+            ListForTransformUser.ItemTemplate = CreateDrawingItemTemplate();
 
             // Clearing the selection straight away leaves the row unhighlighted and lets the same
             // action be tapped again, because ItemSelected only fires when the selection changes.

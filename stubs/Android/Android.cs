@@ -178,6 +178,12 @@ namespace Android.Content
     }
 }
 
+namespace Java.Interop
+{
+    [AttributeUsage(AttributeTargets.Method)]
+    public class ExportAttribute : Attribute { public ExportAttribute(string name) { Name = name; } public string Name { get; } }
+}
+
 namespace Android.Database
 {
     public interface ICursor
@@ -304,6 +310,34 @@ namespace Android.Webkit
 
         public void RemoveAllCookie() => Save(new Dictionary<string, List<KeyValuePair<string, string>>>());
     }
+
+    /// <summary>The web view holds the page it was given (HTML or address) and its JavaScript interfaces.</summary>
+    public class WebView : Android.Views.View
+    {
+        public WebView(Android.Content.Context context) { }
+        public WebSettings Settings { get; } = new WebSettings();
+        public string Html { get; private set; }
+        public string Url { get; private set; }
+        public Dictionary<string, object> JavascriptInterfaces { get; } = new Dictionary<string, object>();
+        public void LoadDataWithBaseURL(string baseUrl, string data, string mimeType, string encoding, string historyUrl) { Html = data; Url = null; }
+        /// <summary>Scripts run in the loaded page through "javascript:" addresses.</summary>
+        public List<string> Scripts { get; } = new List<string>();
+        public void LoadUrl(string url)
+        {
+            if (url.StartsWith("javascript:")) Scripts.Add(url.Substring(11));
+            else { Url = url; Html = null; }
+        }
+        public void AddJavascriptInterface(Java.Lang.Object obj, string interfaceName) => JavascriptInterfaces[interfaceName] = obj;
+        public override string ToString() => Html ?? Url ?? "";
+    }
+
+    public class WebSettings
+    {
+        public bool JavaScriptEnabled { get; set; }
+    }
+
+    [AttributeUsage(AttributeTargets.Method)]
+    public class JavascriptInterfaceAttribute : Attribute { }
 
     public class CookieSyncManager
     {

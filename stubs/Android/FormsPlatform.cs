@@ -75,7 +75,7 @@ namespace Xamarin.Forms
         public Color GetNamedColor(string name) => Color.Default;
         public SizeRequest GetNativeSize(VisualElement view, double widthConstraint, double heightConstraint) => new SizeRequest(new Size(100, 20));
         public Task<Stream> GetStreamAsync(Uri uri, CancellationToken cancellationToken) => new System.Net.Http.HttpClient().GetStreamAsync(uri);
-        public IIsolatedStorageFile GetUserStoreForApplication() => throw new NotSupportedException();
+        public IIsolatedStorageFile GetUserStoreForApplication() => new AppStorage();
         public void OpenUriAction(Uri uri) { }
         public void QuitApplication() { }
         public void StartTimer(TimeSpan interval, Func<bool> callback)
@@ -83,6 +83,18 @@ namespace Xamarin.Forms
             Timer timer = null;
             timer = new Timer(_ => Screen.Post(() => { if (!callback()) timer.Dispose(); }), null, interval, interval);
         }
+    }
+
+    /// <summary>The app's own storage: a folder under the data folder.</summary>
+    class AppStorage : IIsolatedStorageFile
+    {
+        static string Full(string path) => Path.Combine(global::Android.App.Application.DataDir, "storage", path);
+        public Task CreateDirectoryAsync(string path) { Directory.CreateDirectory(Full(path)); return Task.CompletedTask; }
+        public Task<bool> GetDirectoryExistsAsync(string path) => Task.FromResult(Directory.Exists(Full(path)));
+        public Task<bool> GetFileExistsAsync(string path) => Task.FromResult(File.Exists(Full(path)));
+        public Task<DateTimeOffset> GetLastWriteTimeAsync(string path) => Task.FromResult(new DateTimeOffset(File.GetLastWriteTimeUtc(Full(path))));
+        public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access) => Task.FromResult<Stream>(new FileStream(Full(path), mode, access));
+        public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access, FileShare share) => Task.FromResult<Stream>(new FileStream(Full(path), mode, access, share));
     }
 
     class HeadlessTicker : Ticker
@@ -161,13 +173,13 @@ namespace Xamarin.Forms
         internal static void RequestEnded() => Interlocked.Decrement(ref _requests);
 
         /// <summary>Waits until the UI queue is empty and no request is in flight for a short while.</summary>
-        public static void WaitIdle(int quietMs = 250, int timeoutMs = 30000)
+        public static void WaitIdle(int quietMs = 400, int timeoutMs = 30000)
         {
             var start = System.Environment.TickCount64;
             var quietSince = System.Environment.TickCount64;
             while (System.Environment.TickCount64 - start < timeoutMs)
             {
-                if (Volatile.Read(ref _busy) > 0 || Volatile.Read(ref _requests) > 0) quietSince = System.Environment.TickCount64;
+                if (Volatile.Read(ref _busy) > 0 || Volatile.Read(ref _requests) > 0 || ThreadPool.PendingWorkItemCount > 0) quietSince = System.Environment.TickCount64;
                 else if (System.Environment.TickCount64 - quietSince >= quietMs) return;
                 Thread.Sleep(20);
             }
@@ -290,18 +302,25 @@ namespace Xamarin.Forms.Platform.Android
 
     public class VisualElementRenderer<TElement> : global::Android.Views.View, IVisualElementRenderer where TElement : VisualElement
     {
-        public VisualElementRenderer(Context context) { }
+        public VisualElementRenderer(Context context) { Context = context; }
+        protected Context Context { get; }
         public TElement Element { get; private set; }
         VisualElement IVisualElementRenderer.Element => Element;
 
         public void SetElement(VisualElement element)
         {
             var old = Element;
+            if (old != null) old.PropertyChanged -= ElementPropertyChanged;
             Element = (TElement)element;
+            Element.PropertyChanged += ElementPropertyChanged;
             OnElementChanged(new ElementChangedEventArgs<TElement>(old, Element));
         }
 
+        void ElementPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e) => OnElementPropertyChanged(sender, e);
+
         protected virtual void OnElementChanged(ElementChangedEventArgs<TElement> e) { }
+
+        protected virtual void OnElementPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e) { }
 
     }
 

@@ -13,6 +13,8 @@ using Xamarin.Forms;
 static class Program
 {
     static MainActivity _activity;
+    /// <summary>The screen's text; what the app itself writes to the console goes to standard error.</summary>
+    static TextWriter Output;
     static readonly List<(Element element, string text)> Targets = new List<(Element, string)>();
     static readonly Dictionary<ListView, int> Windows = new Dictionary<ListView, int>();
     static readonly Dictionary<string, int> Rows = new Dictionary<string, int>();
@@ -27,6 +29,8 @@ static class Program
         }
         Directory.CreateDirectory(Android.App.Application.DataDir);
         Console.OutputEncoding = System.Text.Encoding.UTF8;
+        Output = Console.Out;
+        Console.SetOut(Console.Error);
         Context.ActivityStarter = intents => Screen.Post(() => _activity.Launch(intents.Last(), true));
         Screen.Start();
         Screen.Run(() => { _activity = new MainActivity(); _activity.Launch(new Intent(Intent.ActionMain), false); });
@@ -36,10 +40,10 @@ static class Program
         {
             line = line.Trim();
             if (line.Length == 0 || line.StartsWith("#")) continue;
-            Console.WriteLine("> " + line);
+            Output.WriteLine("> " + line);
             if (line == "quit") break;
             try { Screen.Run(() => Do(line)); }
-            catch (Exception e) { Console.WriteLine("! " + e.Message); }
+            catch (Exception e) { Output.WriteLine("! " + e.Message); }
             Print();
         }
         return 0;
@@ -146,8 +150,8 @@ static class Program
     {
         Screen.WaitIdle();
         var text = Screen.Run(() => { var sb = new System.Text.StringBuilder(); Render(sb); return sb.ToString(); });
-        Console.WriteLine(text);
-        Console.Out.Flush();
+        Output.WriteLine(text);
+        Output.Flush();
     }
 
     static int Window(ListView lv) => Windows.TryGetValue(lv, out var w) ? w : 0;
@@ -157,7 +161,7 @@ static class Program
         Targets.Clear();
         Rows.Clear();
         var page = Screen.TopPage();
-        sb.AppendLine("== " + (page == null ? "(no page)" : page.GetType().Name + (string.IsNullOrEmpty(page.Title) ? "" : ": " + page.Title)));
+        sb.AppendLine("== " + (page == null ? "(no page)" : page.GetType().Name.Split('`')[0] + (string.IsNullOrEmpty(page.Title) ? "" : ": " + page.Title)));
         if (page != null)
         {
             foreach (var item in page.ToolbarItems) { Targets.Add((item, item.Text)); sb.AppendLine("  [" + item.Text + "]"); }
@@ -182,6 +186,7 @@ static class Program
             case Label l: line = l.Text ?? l.FormattedText?.ToString(); Targets.Add((e, line)); break;
             case SearchBar s: line = "<" + (s.Text ?? "") + "|" + s.Placeholder + ">"; Targets.Add((e, s.Placeholder)); break;
             case Entry en: line = "<" + (en.IsPassword && !string.IsNullOrEmpty(en.Text) ? "***" : en.Text) + "|" + en.Placeholder + ">"; Targets.Add((e, en.Placeholder)); break;
+            case IxsaVik.CustomControls.CustomEditor ce: line = "<" + ce.Text + "|" + ce.Placeholder + ">"; Targets.Add((e, ce.Placeholder)); break;
             case Editor ed: line = "<" + ed.Text + "|" + ed.Placeholder + ">"; Targets.Add((e, ed.Placeholder)); break;
             case Switch sw: line = "(" + (sw.IsToggled ? "on" : "off") + ")"; Targets.Add((e, null)); break;
             case Plugin.Iconize.IconImage icon: line = "icon " + icon.Icon + (icon.IconColor == Color.Default ? "" : " " + icon.IconColor.ToHex()); break;
@@ -199,7 +204,7 @@ static class Program
 
     static string WebText(Element e, WebView wv)
     {
-        var held = Screen.Renderers.TryGetValue(e, out var r) ? r.ToString() : null;
+        var held = Screen.Renderers.TryGetValue(e, out var r) ? (r as Xamarin.Forms.Platform.Android.ViewRenderer<View, Android.Webkit.WebView>)?.Control?.ToString() ?? r.GetType().GetProperty("Control")?.GetValue(r)?.ToString() : null;
         var html = held ?? (wv.Source as HtmlWebViewSource)?.Html ?? (wv.Source as UrlWebViewSource)?.Url ?? "";
         return Regex.Replace(Regex.Replace(Regex.Replace(html, "<(script|style)[^>]*>.*?</\\1>", " ", RegexOptions.Singleline), "<[^>]+>", " "), "\\s+", " ").Trim();
     }

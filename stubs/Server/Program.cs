@@ -64,6 +64,14 @@ partial class Store
             ["Event/AcceptAll"] = AcceptAll,
             ["Event/AcceptAllOne"] = AcceptOne,
             ["Event/UpdateCompleted"] = Complete,
+            ["WorkflowHome/SearchWorks"] = SearchWorks,
+            ["Workflow/GetCanInvokeActions"] = CanInvokeActions,
+            ["Workflow/LoadTransferUsers"] = TransferUsers,
+            ["Workflow/DoWorkForward"] = WorkForward,
+            ["FailureModel/GetFMEAListByPid"] = FmeaList,
+            ["FailureModel/AddFMEARefMore"] = AddFmeaRefs,
+            ["FailureModel/DeleteFMEARefbyBillId"] = DeleteFmeaRefs,
+            ["Comment/wxGetUserCommits"] = Comments,
         };
     }
 

@@ -1,4 +1,5 @@
 using System;
+using IxsaVik.XamlMarkupExtensions;
 using Xamarin.Forms;
 
 namespace IxsaVik.CustomControls
@@ -19,6 +20,7 @@ namespace IxsaVik.CustomControls
         {
             var button = new Button();
             button.SetBinding(Button.TextProperty, new Binding("Text", source: this));
+            button.SetBinding(IsVisibleProperty, new Binding("Text", source: this, converter: new NullValueBoolConverter()));
             button.Clicked += (s, e) => Clicked?.Invoke(this, e);
             var badge = new Label { BackgroundColor = Color.FromHex("#FA3C4C"), HorizontalOptions = LayoutOptions.End, VerticalOptions = LayoutOptions.Start };
             badge.SetBinding(Label.TextProperty, new Binding("BadgeText", source: this));
