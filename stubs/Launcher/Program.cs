@@ -65,7 +65,7 @@ static class Program
             case "type": { var (name, text) = Split(rest); var e = Find(name); if (e is InputView iv) iv.Text = text; else ((SearchBar)e).Text = text; break; }
             case "tap": Tap(Find(rest)); break;
             case "search": { var e = Find(rest); if (e is SearchBar sb) ((ISearchBarController)sb).OnSearchButtonPressed(); else ((IEntryController)e).SendCompleted(); break; }
-            case "toggle": { var s = (Switch)Find(rest); s.IsToggled = !s.IsToggled; break; }
+            case "toggle": { var e = Find(rest); var s = e as Switch ?? ((Layout<View>)e.Parent).Children.OfType<Switch>().First(); s.IsToggled = !s.IsToggled; break; }
             case "pick": { var (name, n) = Split(rest); var lv = (ListView)Find(name); ((IListViewController)lv).NotifyRowTapped(int.Parse(n), null); break; }
             case "scroll": { var lv = (ListView)Find(rest); Windows[lv] = Window(lv) + 10; break; }
             case "refresh": Refresh(Find(rest)); break;
@@ -150,6 +150,7 @@ static class Program
     {
         Screen.WaitIdle();
         var text = Screen.Run(() => { var sb = new System.Text.StringBuilder(); Render(sb); return sb.ToString(); });
+        Android.Media.MediaPlayer.Played.Clear();
         Output.WriteLine(text);
         Output.Flush();
     }
@@ -168,6 +169,7 @@ static class Program
             Render(page, sb, 1);
         }
         if (UserDialogs.IsLoading) sb.AppendLine("(loading)");
+        foreach (var sound in Android.Media.MediaPlayer.Played) sb.AppendLine("played: " + sound);
         if (Plugin.Badge.CrossBadge.Current is Plugin.Badge.AppIconBadge badge && badge.Count != 0) sb.AppendLine("badge: " + badge.Count);
         foreach (var d in UserDialogs.Open.ToList())
             sb.AppendLine("-- dialog: " + d.Title + " | " + d.Message + " " + string.Join(" ", d.Buttons.Select(b => "[" + b + "]")));
@@ -182,7 +184,7 @@ static class Program
         string line = null;
         switch (e)
         {
-            case Button b: line = "[" + b.Text + "]"; Targets.Add((e, b.Text)); break;
+            case Button b: line = "[" + b.Text + "]" + (b.IsEnabled ? "" : " (off)"); Targets.Add((e, b.Text)); break;
             case Label l: line = l.Text ?? l.FormattedText?.ToString(); Targets.Add((e, line)); break;
             case SearchBar s: line = "<" + (s.Text ?? "") + "|" + s.Placeholder + ">"; Targets.Add((e, s.Placeholder)); break;
             case Entry en: line = "<" + (en.IsPassword && !string.IsNullOrEmpty(en.Text) ? "***" : en.Text) + "|" + en.Placeholder + ">"; Targets.Add((e, en.Placeholder)); break;

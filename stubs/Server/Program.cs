@@ -72,6 +72,10 @@ partial class Store
             ["FailureModel/AddFMEARefMore"] = AddFmeaRefs,
             ["FailureModel/DeleteFMEARefbyBillId"] = DeleteFmeaRefs,
             ["Comment/wxGetUserCommits"] = Comments,
+            ["Workflow/GetNextState"] = NextState,
+            ["Workflow/GetNextStepQuickUsers"] = QuickUsers,
+            ["Workflow/DoWorkflowAction"] = DoWorkflowAction,
+            ["Comment/wxDeleteOne"] = DeleteComment,
         };
     }
 

@@ -35,8 +35,8 @@ namespace IxsaVik.Tests
                 "notify opened {\"flowtype\":\"incident\",\"objectid\":\"wo-4\"}", "notify opened {\"flowtype\":\"incident\",\"objectid\":\"nope\"}", "ok" }, Zhang));
             Assert.Matches(@"INC-0001\s+打印机无法打印\s+xWebView: web 三楼打印机提示 脱机 ，无法打印。\s+李四\s+提交于：\s+2026-12-10 09:30", s[7]);
             Assert.Contains("xWebViewForWorkFlowHistory: web 李四 2026-12-10 09:30 创建工单 备注:(无)", s[7]);
-            Assert.Contains("0: 李四 | 2026-12-10 09:40 | 已重启打印机，仍然脱机 | [删除]", s[7]);
-            Assert.Contains("2: 李四 | 2026-12-10 09:50 | 语音说明 | 此处是语音文件 | [播放] | [删除]", s[7]);
+            Assert.Contains("1: 李四 | 2026-12-10 09:40 | 已重启打印机，仍然脱机 | [删除]", s[7]);
+            Assert.Contains("0: 李四 | 2026-12-10 09:50 | 语音说明 | 此处是语音文件 | [播放] | [删除]", s[7]);
             Assert.Matches(@"工单当前状态为\s+处理中", s[7]);
             Assert.Matches(@"xListCanActions: list\s+0: 提交审批\s+1: 关闭\s+xButtonTransforming: \[派发\]", s[7]);
             Assert.DoesNotContain("您目前没有权限处理", s[7]);
