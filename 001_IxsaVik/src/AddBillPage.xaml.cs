@@ -77,6 +77,11 @@ namespace IxsaVik
             model.xParentPageWizard = parentPageWizard;
             this.BindingContext = model;
             FmeaList = new List<FailureModel>();
+            // 按住录音，松开结束
+            longButton = new NewButton { Text = "按住录音" };
+            longButton.Pressed += (s, e) => { isRecording = true; DependencyService.Get<ICameraUsing>().StartRecord(this, false); };
+            longButton.Released += (s, e) => { isRecording = false; DependencyService.Get<ICameraUsing>().EndRecord(this, false); };
+            myRecordStack.Children.Add(longButton);
             try
             {
                 App.ShowLoading(true, false);
@@ -415,11 +420,11 @@ namespace IxsaVik
                                 var fileStream = new MemoryStream(File.ReadAllBytes(item.xPath));
                                 var requesturl = NiServers.UploadURL + "/w8/MonoProxy/PostUploadFileApp";
                                 content.Add(new StreamContent(fileStream), "file", contentfile);
-                                content.Add(new StringContent("enid"), NiAppBase.UnitNumber);
-                                content.Add(new StringContent("id"), this.currentBillId);
-                                content.Add(new StringContent("type"), vm.xWizard.xFlowType);
+                                content.Add(new StringContent(NiAppBase.UnitNumber), "enid");
+                                content.Add(new StringContent(this.currentBillId), "id");
+                                content.Add(new StringContent(vm.xWizard.xFlowType), "type");
 
-                                content.Add(new StringContent("ExtentFileName"), _extentFileName);
+                                content.Add(new StringContent(_extentFileName), "ExtentFileName");
                                 using (var message = await client.PostAsync(requesturl, content))
                                 {
                                     if (message.IsSuccessStatusCode)

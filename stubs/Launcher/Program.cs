@@ -18,6 +18,7 @@ static class Program
     static readonly List<(Element element, string text)> Targets = new List<(Element, string)>();
     static readonly Dictionary<ListView, int> Windows = new Dictionary<ListView, int>();
     static readonly Dictionary<string, int> Rows = new Dictionary<string, int>();
+    static readonly Dictionary<string, List<(Element element, string text)>> RowTargets = new Dictionary<string, List<(Element, string)>>();
     static int _row = -1;
 
     static int Main(string[] args)
@@ -132,6 +133,9 @@ static class Program
     static Element Find(string target)
     {
         Render(new System.Text.StringBuilder());
+        var inRow = target.Split(" > ");
+        if (inRow.Length == 2)
+            return RowTargets.First(r => r.Key.Contains(inRow[0])).Value.First(t => t.text == inRow[1]).element;
         var hit = Targets.FirstOrDefault(t => t.element.StyleId == target).element
             ?? Targets.FirstOrDefault(t => t.text == target).element
             ?? Targets.FirstOrDefault(t => t.text != null && t.text.Contains(target)).element;
@@ -161,6 +165,7 @@ static class Program
     {
         Targets.Clear();
         Rows.Clear();
+        RowTargets.Clear();
         var page = Screen.TopPage();
         sb.AppendLine("== " + (page == null ? "(no page)" : page.GetType().Name.Split('`')[0] + (string.IsNullOrEmpty(page.Title) ? "" : ": " + page.Title)));
         if (page != null)
@@ -223,8 +228,10 @@ static class Program
             var cell = templated[i];
             ((IListViewController)lv).SendCellAppearing(cell);
             var row = new System.Text.StringBuilder();
+            var first = Targets.Count;
             if (cell is TextCell tc) row.Append(tc.Text + " " + tc.Detail);
             else if (cell is ViewCell vc) { var inner = new System.Text.StringBuilder(); Render(vc.View, inner, 0); row.Append(Regex.Replace(inner.ToString(), "\\s*\\n\\s*", " | ").Trim(' ', '|')); }
+            RowTargets[row.ToString()] = Targets.GetRange(first, Targets.Count - first);
             Targets.Add((lv, row.ToString()));
             Rows[row.ToString()] = i;
             sb.AppendLine(pad + "  " + i + ": " + row);

@@ -26,6 +26,15 @@ app.MapGet("/w8/MonoProxy/UpdateJiGuangRegId", (string entid, string userid, str
 
 app.MapGet("/w8/MonoProxy/ProxyGet", (string enumber, string usertoken, string url) => store.Dispatch(enumber, usertoken, url, null));
 
+app.MapPost("/w8/MonoProxy/PostUploadFileApp", async (HttpRequest request) =>
+{
+    var form = await request.ReadFormAsync();
+    var file = form.Files["file"];
+    using var bytes = new MemoryStream();
+    if (file != null) await file.CopyToAsync(bytes);
+    return Json(store.Upload(form["enid"], form["id"], form["type"], form["ExtentFileName"], bytes.ToArray()));
+}).DisableAntiforgery();
+
 app.MapPost("/w8/monoproxy/ProxyPost", async (HttpRequest request) => await Proxy(request));
 app.MapPost("/w8/monoproxy/ProxyPostByText", async (HttpRequest request) => await Proxy(request));
 
@@ -76,6 +85,13 @@ partial class Store
             ["Workflow/GetNextStepQuickUsers"] = QuickUsers,
             ["Workflow/DoWorkflowAction"] = DoWorkflowAction,
             ["Comment/wxDeleteOne"] = DeleteComment,
+            ["RequestWizard/GetServiceCatalogByFlowType"] = Catalog,
+            ["WorkflowWzard/GetOneBeforeAdd"] = BeforeAdd,
+            ["User/CheckUserNameExistForRequest"] = FindUsers,
+            ["UserRequest/AddRealOneRequest"] = AddRequest,
+            ["Comment/PostUserCommentMP3"] = AddFileComment,
+            ["cms/SearchFile"] = SearchFiles,
+            ["cms/LoadFileById"] = LoadFile,
         };
     }
 
