@@ -199,6 +199,7 @@ static class Program
             case Plugin.Iconize.IconImage icon: line = "icon " + icon.Icon + (icon.IconColor == Color.Default ? "" : " " + icon.IconColor.ToHex()); break;
             case Image img: line = "image " + Source(img.Source); break;
             case WebView wv: line = "web " + WebText(e, wv); break;
+            case ZXing.Net.Mobile.Forms.ZXingScannerView scanner: line = "camera" + (scanner.IsScanning ? " scanning" : "") + (scanner.IsTorchOn ? ", torch on" : ""); break;
             case ActivityIndicator ai: line = ai.IsRunning ? "(busy)" : null; break;
             case ListView lv: RenderList(lv, sb, pad, name); return;
             default: Targets.Add((e, null)); break;

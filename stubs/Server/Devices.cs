@@ -94,4 +94,22 @@ partial class Store
                 }
         return Error("配置项不存在: " + id);
     }
+
+    /// <summary>Whether a configuration item is a terminal.</summary>
+    JToken IsTerminal(Call call)
+    {
+        var d = Device(call, call["id"]);
+        return d == null ? Error("配置项不存在: " + call["id"]) : new JObject { ["IsTerminal"] = (bool?)d["terminal"] ?? false };
+    }
+
+    /// <summary>A configuration item's groups of label/value items for the scanned-device tabs.</summary>
+    JToken ViewOneDatas(Call call)
+    {
+        var d = Device(call, call["id"]);
+        if (d == null) return new JObject { ["IsSuccess"] = false, ["ErrorMessage"] = "配置项不存在: " + call["id"] };
+        var answer = new JObject { ["IsSuccess"] = true, ["xId"] = call["id"], ["xBillType"] = call["billType"], ["xCmdbType"] = call["cmdbType"], ["CanEdit"] = false };
+        foreach (var tab in new[] { "xBillGroups", "xBillApproval", "xBillUser", "xBillITComp", "xBillHistory" })
+            answer[tab] = d["viewOne"]?[tab] ?? new JArray();
+        return answer;
+    }
 }

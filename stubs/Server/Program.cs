@@ -92,6 +92,8 @@ partial class Store
             ["Comment/PostUserCommentMP3"] = AddFileComment,
             ["cms/SearchFile"] = SearchFiles,
             ["cms/LoadFileById"] = LoadFile,
+            ["AutoCMDB/CheckITCompIsTerminal"] = IsTerminal,
+            ["WeixinViewOne/GetViewOneDatas"] = ViewOneDatas,
         };
     }
 

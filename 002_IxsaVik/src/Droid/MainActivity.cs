@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Android.App;
 using Android.Content;
 using Android.Content.PM;
@@ -190,6 +191,12 @@ namespace IxsaVik.Droid
 
 		public override void OnBackPressed()
 		{
+			// A page that overrides the back key (CoolContentPage) handles it itself.
+			if (Xamarin.Forms.Application.Current?.MainPage?.Navigation.NavigationStack.LastOrDefault() is IxsaVik.Control.CoolContentPage coolPage && coolPage.EnableBackButtonOverride && coolPage.CustomBackButtonAction != null)
+			{
+				coolPage.CustomBackButtonAction.Invoke();
+				return;
+			}
 			// Open popups get the back key first; the activity's own back runs only if none
 			// handles it.
 			Rg.Plugins.Popup.Popup.SendBackPressed(() => base.OnBackPressed());
