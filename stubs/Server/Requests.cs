@@ -96,4 +96,18 @@ partial class Store
             return new JObject { ["IsSuccess"] = true, ["PostResultValue"] = path };
         }
     }
+
+    /// <summary>A text comment in an order's (or a problem's) discussion.</summary>
+    JToken AddTextComment(Call call)
+    {
+        var posted = (JObject)call.Body;
+        if (string.IsNullOrWhiteSpace((string)posted["ContentText"])) return Alarm("请输入讨论内容");
+        var comments = (JArray)(call.Enterprise["comments"] ??= new JArray());
+        comments.Add(new JObject
+        {
+            ["xGuid"] = Guid.NewGuid().ToString("N"), ["ParentId"] = posted["ParentId"], ["FlowId"] = posted["FlowId"], ["UserFullName"] = call.User["xFullName"],
+            ["CreateUserId"] = call.User["xUserId"], ["CreateTime"] = Now(), ["ContentText"] = posted["ContentText"], ["FileSize"] = 0, ["xPath"] = "",
+        });
+        return new JObject { ["IsSuccess"] = true };
+    }
 }

@@ -26,8 +26,9 @@ partial class Store
     /// <summary>The user's open orders of one flow type whose title or number holds the keyword.</summary>
     JToken SearchWorks(Call call)
     {
+        // The problem module's licence is not granted here: no key is made for it, so no problems are listed.
         if (call["worktype"] == "wxddwcl")
-            return new JObject { ["xLicense"] = new JObject { ["HasProblem"] = (bool?)call.Enterprise["licence"]?["HasProblem"] ?? false }, ["Problems"] = new JArray() };
+            return new JObject { ["xLicense"] = new JObject { ["HasProblem"] = false }, ["Problems"] = new JArray(), ["PageIndex"] = 1, ["PageCount"] = 0, ["Datas"] = new JArray() };
         var keyword = Regex.Unescape(call["keywords"]);
         var flowType = call["includeStr"];
         var orders = Items(call.Enterprise["workorders"])

@@ -27,7 +27,7 @@ namespace IxsaVik.ViewModel
         private string _userImgSource = string.Empty;
         private bool _xLicenseProblem = true;
         private string _keyword = string.Empty;
-        private ObservableCollection<FlowObjectBase> _xListItems;
+        private ObservableCollection<FlowObjectBase> _xListItems = new ObservableCollection<FlowObjectBase>();
         private FlowObjectBase _SelectedItem;
         private MyWorkSpacePageInfo MyWorkSpacePageInfoObj = new MyWorkSpacePageInfo();
         private int _PageCount;
@@ -282,9 +282,8 @@ namespace IxsaVik.ViewModel
                     {
                         xLicenseProblem = _jobjArry["xLicense"].Value<bool>("HasProblem");
                     }
-                    // When the licence reports no problem access, the existing list is left alone.
-                    // If no load has run yet, xListItems is still null, so the Count check below
-                    // throws.
+                    // When the licence reports no problem access, the existing list is left alone
+                    // (empty before the first load).
                     if (xLicenseProblem)
                     {
                         if (_jobjArry["CountProblems"] != null)
