@@ -182,6 +182,7 @@ static class Program
 
     static void Render(Element e, System.Text.StringBuilder sb, int depth)
     {
+        if (e is Label hidden && !hidden.IsVisible && !string.IsNullOrEmpty(e.StyleId)) { sb.AppendLine(new string(' ', depth * 2) + e.StyleId + " (hidden): " + hidden.Text); return; }
         if (e is VisualElement ve && !ve.IsVisible) return;
         if (e.Parent is Grid grid && Grid.GetRow((BindableObject)e) < grid.RowDefinitions.Count && grid.RowDefinitions[Grid.GetRow((BindableObject)e)].Height.Value == 0 && grid.RowDefinitions[Grid.GetRow((BindableObject)e)].Height.IsAbsolute) return;
         var pad = new string(' ', depth * 2);
