@@ -10,7 +10,6 @@ namespace IxsaVik.Tests
     /// <summary>The dashboard, its banner, tiles and tabs, the app frame and FAQ.</summary>
     public class DashboardTests
     {
-        static readonly string[] LogIn = { "type txtNumber 1001", "tap 关联", "type txtUserName zhangsan", "type txtPassword zs123456", "tap 登录" };
 
         static void Seed(JObject data)
         {
@@ -26,7 +25,7 @@ namespace IxsaVik.Tests
         {
             using var server = new Server(Seed);
             var phone = new Phone(server.Url);
-            var screen = phone.Run(LogIn);
+            var screen = phone.Run(Phone.Zhang);
             Assert.Contains("xLabelUpdateMsg: 有新版本(ver:1.2.0),请至华为应用商城更新", screen);
             var main = screen.Substring(screen.LastIndexOf("== MainPage"));
             Assert.Matches(@"\s4\s+设备总数\s+3\s+可监控\s+75%", main);
@@ -44,10 +43,10 @@ namespace IxsaVik.Tests
         public void AppFrame_ScanFaqAndChartEntries()
         {
             using var server = new Server();
-            var screen = new Phone(server.Url).Run(new[] { "tap btmIsMe", "tap 常见问题" }, LogIn);
+            var screen = new Phone(server.Url).Run(new[] { "tap btmIsMe", "tap 常见问题" }, Phone.Zhang);
             Assert.Contains("== FaqPage", screen);
             Assert.Contains("Welcome to Xamarin.Forms!", screen);
-            screen = new Phone(server.Url).Run(new[] { "tap btmIsMe", "tap 扫一扫", "back", "tap 统计" }, LogIn);
+            screen = new Phone(server.Url).Run(new[] { "tap btmIsMe", "tap 扫一扫", "back", "tap 统计" }, Phone.Zhang);
             Assert.Contains("== CustomScanPage", screen);
             Assert.Equal(4, screen.Split("\n== My").Length);
         }

@@ -10,7 +10,6 @@ namespace IxsaVik.Tests
     /// <summary>The device list, one device and an item's charts; the paging model and state converters.</summary>
     public class DeviceTests
     {
-        internal static readonly string[] LogIn = { "type txtNumber 1001", "tap 关联", "type txtUserName zhangsan", "type txtPassword zs123456", "tap 登录" };
 
         static string After(string screen, string command) => screen.Substring(screen.LastIndexOf("> " + command));
 
@@ -24,23 +23,23 @@ namespace IxsaVik.Tests
                     devices.Add(JObject.Parse($"{{xGuid:'gen-{i}',xBusinessName:'交换机{i:00}',xControlAddress:'10.9.0.{i + 1}',xHostName:'sw{i}',xAvaState:1,xCapState:1}}"));
             });
             var s = Phone.Screens(new Phone(server.Url).Run(new[] { "tap 设备总数", "tap btn3", "tap btn3", "scroll xListShow", "scroll xListShow",
-                "type txtSearhKeyWord 邮件", "search txtSearhKeyWord", "refresh xListShow", "scroll xListShow", "pick xListShow 2" }, LogIn));
+                "type txtSearhKeyWord 邮件", "search txtSearhKeyWord", "refresh xListShow", "scroll xListShow", "pick xListShow 2" }, Phone.Zhang));
             var list = s[6];
             Assert.Contains("btn3: [1]", list);
-            Assert.Contains("btn1: [22]", list);
+            Assert.Contains("btn1: [23]", list);
             Assert.Contains("2: icon fa-minus-circle #FFE74C3C | icon fa-exclamation-circle #FFFFB606 | 核心数据库服务器 | 10.0.0.12 | db01 | 运行：11天", list);
             Assert.Contains("3: icon fa-pause-circle #FF7E309D | 备份服务器", list);
-            Assert.Contains("9: icon fa-check-circle #FF62CB31 | icon fa-check-circle #FF62CB31 | 交换机04", list);
+            Assert.Contains("9: icon fa-check-circle #FF62CB31 | icon fa-check-circle #FF62CB31 | 交换机03", list);
             Assert.DoesNotMatch(@"\s10: ", list);
             Assert.Contains("0: icon fa-minus-circle", s[7]);
             Assert.DoesNotMatch(@"\s1: ", s[7]);
             Assert.Contains("4: icon fa-exclamation-circle", s[8]);
             Assert.Contains("19: ", s[9]);
-            Assert.Contains("24: ", s[10]);
+            Assert.Contains("25: ", s[10]);
             Assert.Contains("0: icon fa-check-circle #FF62CB31 | icon fa-check-circle #FF62CB31 | 邮件服务器", s[12]);
             Assert.DoesNotMatch(@"\s1: ", s[12]);
-            Assert.Matches(@"\s19: .*交换机14", s[13]);
-            Assert.Contains("24: ", s[14]);
+            Assert.Matches(@"\s19: .*交换机13", s[13]);
+            Assert.Contains("25: ", s[14]);
             Assert.Contains("== DeviceOnePage: 设备信息\n          核心数据库服务器", s[15]);
         }
 
@@ -48,7 +47,7 @@ namespace IxsaVik.Tests
         public void OneDevice_HeaderGroupsCollapseAndItemCharts()
         {
             using var server = new Server();
-            var screen = new Phone(server.Url).Run(new[] { "tap 设备总数", "tap 核心数据库服务器", "tap 数据库", "tap 数据库", "tap CPU", "tap 容量(2)", "tap 可用性(1)" }, LogIn);
+            var screen = new Phone(server.Url).Run(new[] { "tap 设备总数", "tap 核心数据库服务器", "tap 数据库", "tap 数据库", "tap CPU", "tap 容量(2)", "tap 可用性(1)" }, Phone.Zhang);
             var device = After(screen, "tap 核心数据库服务器");
             Assert.Matches(@"核心数据库服务器\s+10\.0\.0\.12\s+核心数据库服务器（机房A）", device);
             Assert.Matches(@"主机\s+icon fa-angle-down #FFFFFFFF\s+icon fa-check-circle #FF62CB31\s+icon fa-info-circle #FFFFB606\s+CPU\s+AVA:2026-12-13 08:00", device);

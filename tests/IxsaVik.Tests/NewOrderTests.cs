@@ -6,14 +6,13 @@ namespace IxsaVik.Tests
     /// <summary>Creating a work order through the service wizard, with photo, gallery and voice attachments.</summary>
     public class NewOrderTests
     {
-        static readonly string[] Zhang = WorkOrderTests.LogIn("zhangsan", "zs123456");
 
         [Fact]
         public void NewOrder_CatalogueFormChecksRequesterSearchAndSubmit()
         {
             using var server = new Server();
             var s = Phone.Screens(new Phone(server.Url).Run(new[] { "tap 新建工单", "tap 电脑无法开机", "tap 提交", "ok", "type xTitle 电脑蓝屏", "tap 提交", "ok",
-                "type xDetail 开机后蓝屏", "tap 提交", "ok", "search 姓名", "ok", "type 姓名 王", "search 姓名", "tap 王五", "pick xStateDutyUserList 0", "tap 提交" }, Zhang));
+                "type xDetail 开机后蓝屏", "tap 提交", "ok", "search 姓名", "ok", "type 姓名 王", "search 姓名", "tap 王五", "pick xStateDutyUserList 0", "tap 提交" }, Phone.Zhang));
             Assert.Matches(@"IT服务\s+icon fa-angle-down #FFFFFFFF\s+桌面支持\s+icon fa-angle-down #FFFFFFFF\s+【事件】 打印机故障\s+【事件】 电脑无法开机\s+数据库\s+icon fa-angle-down #FFFFFFFF\s+【变更】 数据库扩容", s[6]);
             Assert.Matches(@"IT服务 \\ 桌面支持\s+\[事件\] 电脑无法开机", s[7]);
             Assert.Contains("xStateDutyUserList: list\n              0: 李四 (服务经理)", s[7]);
@@ -35,7 +34,7 @@ namespace IxsaVik.Tests
             File.WriteAllText(photo, "photo");
             using var server = new Server();
             var s = Phone.Screens(new Phone(server.Url).Run(new[] { "tap 新建工单", "tap 打印机故障", "type xTitle 卡纸", "type xDetail 三楼打印机卡纸",
-                "tap 拍照", $"photo {photo}", "tap 相册", $"gallery {photo}", "hold 按住录音", "release 按住录音", "tap 提交", "wait 500", "tap 已知问题设置", "back", "tap 语音 > 删除", "ok" }, Zhang));
+                "tap 拍照", $"photo {photo}", "tap 相册", $"gallery {photo}", "hold 按住录音", "release 按住录音", "tap 提交", "wait 500", "tap 已知问题设置", "back", "tap 语音 > 删除", "ok" }, Phone.Zhang));
             Assert.Matches(@"xPictureList: list\s+0: image .*/sdcard/Pictures/OperationAppFolder/myPhoto_.*\.jpg\s+1: image " + Path.GetFileName(photo), s[13].Replace(Path.GetDirectoryName(photo) + "/", ""));
             Assert.Matches(@"xVoiceList: list\s+0: 此处是语音文件 \| \[播放\]", s[15]);
             Assert.Contains("== ViewOnePage: 事件", s[16]);

@@ -36,6 +36,11 @@ namespace IxsaVik.Tests
             return port;
         }
 
+        /// <summary>The lines that link enterprise 1001 and log in.</summary>
+        public static string[] LogIn(string user, string password) => new[] { "type txtNumber 1001", "tap 关联", "type txtUserName " + user, "type txtPassword " + password, "tap 登录" };
+
+        public static readonly string[] Zhang = LogIn("zhangsan", "zs123456");
+
         /// <summary>The screens of a run: the first shown at start, then one after each command, in order.</summary>
         public static string[] Screens(string output) => System.Text.RegularExpressions.Regex.Split(output, "(?m)^> ");
 

@@ -9,7 +9,7 @@ namespace IxsaVik.Tests
         public void ProblemList_LicenceRefused_ListsNothingOnSearchEither()
         {
             using var server = new Server();
-            var s = Phone.Screens(new Phone(server.Url).Run(new[] { "tap 讨论", "type 关键字 打印", "search 关键字", "back", "tap btmIsMe", "tap 讨论" }, WorkOrderTests.LogIn("zhangsan", "zs123456")));
+            var s = Phone.Screens(new Phone(server.Url).Run(new[] { "tap 讨论", "type 关键字 打印", "search 关键字", "back", "tap btmIsMe", "tap 讨论" }, Phone.LogIn("zhangsan", "zs123456")));
             foreach (var i in new[] { 6, 8, 11 })
             {
                 Assert.Matches(@"^\S+\n== ProblemPage: 问题讨论\n      <[^\n]*\|关键字>\n\n$", s[i].Replace("tap 讨论", "x").Replace("search 关键字", "x"));

@@ -7,14 +7,13 @@ namespace IxsaVik.Tests
     public class ScanTests
     {
         const string Code = "https://www.servicedesk.example/w8/zo-aspx/weixin-api/entry.aspx";
-        static readonly string[] Zhang = WorkOrderTests.LogIn("zhangsan", "zs123456");
 
         [Fact]
         public void Scan_TorchWrongCodeTerminalAndEventCodes()
         {
             using var server = new Server();
             var s = Phone.Screens(new Phone(server.Url).Run(new[] { "tap 扫一扫", "tap 照亮", "scan https://other.example/?nnum=1001&itcomp=dev-1", "ok",
-                "tap 扫一扫", $"scan {Code}?nnum=1001&itcomp=dev-6", "ok", "tap 扫一扫", $"scan {Code}?eventid=evt-1", "ok", "tap 扫一扫", $"scan {Code}?billtype=incident&billid=wo-1", "ok" }, Zhang));
+                "tap 扫一扫", $"scan {Code}?nnum=1001&itcomp=dev-6", "ok", "tap 扫一扫", $"scan {Code}?eventid=evt-1", "ok", "tap 扫一扫", $"scan {Code}?billtype=incident&billid=wo-1", "ok" }, Phone.Zhang));
             Assert.Matches(@"== CustomScanPage\s+camera scanning\s+扫一扫\s+将二维码放入框内，即可自动扫描\s+\[照亮\]", s[6]);
             Assert.Contains("camera scanning, torch on", s[7]);
             Assert.Contains("-- dialog: 信息 | 请扫描正确的二维码 [确定]", s[8]);
@@ -27,7 +26,7 @@ namespace IxsaVik.Tests
         public void ScannedDevice_HeaderTabsScanAgainAndBackToTheDashboard()
         {
             using var server = new Server();
-            var s = Phone.Screens(new Phone(server.Url).Run(new[] { "tap 扫一扫", $"scan {Code}?nnum=1001&itcomp=dev-1", "tap 审批情况(1)", "tap 扫描二维码", "back", "back" }, Zhang));
+            var s = Phone.Screens(new Phone(server.Url).Run(new[] { "tap 扫一扫", $"scan {Code}?nnum=1001&itcomp=dev-1", "tap 审批情况(1)", "tap 扫描二维码", "back", "back" }, Phone.Zhang));
             Assert.Matches(@"== DeviceOneNonterminal: 设备信息\s+\[扫描二维码\]\s+核心数据库服务器\s+10\.0\.0\.12\s+核心数据库服务器（机房A）", s[7]);
             Assert.Matches(@"\[基本信息\(2\)\]\s+\[审批情况\(1\)\]\s+\[请求人信息\(1\)\]\s+\[设备信息\(1\)\]\s+\[处理历史\(0\)\]\s+基本信息\s+名称\s+核心数据库服务器\s+IP\s+10\.0\.0\.12\s+位置", s[7]);
             Assert.Matches(@"\[处理历史\(0\)\]\s+上线审批\s+李四 同意上线", s[8]);

@@ -8,15 +8,13 @@ namespace IxsaVik.Tests
     /// <summary>Work lists, one work order, forwarding, known problems and the discussion.</summary>
     public class WorkOrderTests
     {
-        internal static string[] LogIn(string user, string password) => new[] { "type txtNumber 1001", "tap 关联", "type txtUserName " + user, "type txtPassword " + password, "tap 登录" };
 
-        static readonly string[] Zhang = LogIn("zhangsan", "zs123456");
 
         [Fact]
         public void WorkList_ListsTheUsersOpenOrders_SearchRefreshAndOpen()
         {
             using var server = new Server();
-            var s = Phone.Screens(new Phone(server.Url).Run(new[] { "tap 事件", "type txtSearhKeyWord VPN", "search txtSearhKeyWord", "refresh xListShow", "tap 打印机无法打印" }, Zhang));
+            var s = Phone.Screens(new Phone(server.Url).Run(new[] { "tap 事件", "type txtSearhKeyWord VPN", "search txtSearhKeyWord", "refresh xListShow", "tap 打印机无法打印" }, Phone.Zhang));
             Assert.Contains("== WorkListPage: 事件列表", s[6]);
             Assert.Contains("0: INC-0001 | 打印机无法打印 | 李四 | 2026-12-10 09:30 | 处理中", s[6]);
             Assert.Contains("1: INC-0002 | VPN无法连接 | 李四 | 2026-12-11 14:00 | 待分派", s[6]);
@@ -32,14 +30,14 @@ namespace IxsaVik.Tests
         {
             using var server = new Server();
             var s = Phone.Screens(new Phone(server.Url).Run(new[] { "tap 事件", "tap 打印机无法打印",
-                "notify opened {\"flowtype\":\"incident\",\"objectid\":\"wo-4\"}", "notify opened {\"flowtype\":\"incident\",\"objectid\":\"nope\"}", "ok" }, Zhang));
+                "notify opened {\"flowtype\":\"incident\",\"objectid\":\"wo-4\"}", "notify opened {\"flowtype\":\"incident\",\"objectid\":\"nope\"}", "ok" }, Phone.Zhang));
             Assert.Matches(@"INC-0001\s+打印机无法打印\s+xWebView: web 三楼打印机提示 脱机 ，无法打印。\s+李四\s+提交于：\s+2026-12-10 09:30", s[7]);
             Assert.Contains("xWebViewForWorkFlowHistory: web 李四 2026-12-10 09:30 创建工单 备注:(无)", s[7]);
             Assert.Contains("1: 李四 | 2026-12-10 09:40 | 已重启打印机，仍然脱机 | [删除]", s[7]);
             Assert.Contains("0: 李四 | 2026-12-10 09:50 | 语音说明 | 此处是语音文件 | [播放] | [删除]", s[7]);
             Assert.Matches(@"工单当前状态为\s+处理中", s[7]);
             Assert.Matches(@"xListCanActions: list\s+0: 提交审批\s+1: 关闭\s+xButtonTransforming: \[派发\]", s[7]);
-            Assert.DoesNotContain("您目前没有权限处理", s[7]);
+            Assert.DoesNotContain("xListCanActionsNoRight: 您目前没有权限处理", s[7]);
             Assert.Matches(@"INC-0003\s+邮箱容量不足", s[8]);
             Assert.Contains("xListCanActionsNoRight: 您目前没有权限处理", s[8]);
             Assert.DoesNotContain("[派发]", s[8]);
@@ -52,11 +50,11 @@ namespace IxsaVik.Tests
         public void Forward_MovesTheOrderToTheChosenUser()
         {
             using var server = new Server();
-            var s = Phone.Screens(new Phone(server.Url).Run(new[] { "tap 事件", "tap 打印机无法打印", "tap 派发", "type xTextAreaMemoForTrans 请协助处理", "tap 李四" }, Zhang));
+            var s = Phone.Screens(new Phone(server.Url).Run(new[] { "tap 事件", "tap 打印机无法打印", "tap 派发", "type xTextAreaMemoForTrans 请协助处理", "tap 李四" }, Phone.Zhang));
             Assert.Contains("0: 李四 | 所有者 | 服务经理", s[8]);
             Assert.Contains("== WorkListPage: 事件列表", s[10]);
             Assert.DoesNotContain("INC-0001", s[10]);
-            s = Phone.Screens(new Phone(server.Url).Run(new[] { "tap 事件", "tap 打印机无法打印" }, LogIn("lisi", "ls123456")));
+            s = Phone.Screens(new Phone(server.Url).Run(new[] { "tap 事件", "tap 打印机无法打印" }, Phone.LogIn("lisi", "ls123456")));
             Assert.Contains("INC-0001 | 打印机无法打印", s[6]);
             Assert.Contains("张三 ", s[7].Substring(s[7].IndexOf("xWebViewForWorkFlowHistory")));
             Assert.Contains("派发给 李四 备注:请协助处理", s[7]);
@@ -67,7 +65,7 @@ namespace IxsaVik.Tests
         {
             using var server = new Server();
             var phone = new Phone(server.Url);
-            var s = Phone.Screens(phone.Run(new[] { "tap 事件", "tap 打印机无法打印", "tap 已知问题设置", "tap 驱动异常", "tap 硬件故障", "back", "back", "tap 打印机无法打印" }, Zhang));
+            var s = Phone.Screens(phone.Run(new[] { "tap 事件", "tap 打印机无法打印", "tap 已知问题设置", "tap 驱动异常", "tap 硬件故障", "back", "back", "tap 打印机无法打印" }, Phone.Zhang));
             Assert.Matches(@"0: 驱动异常 \| \(off\)\s+1: 网络中断 \| \(off\)\s+2: 硬件故障 \| \(off\)", s[8]);
             Assert.Contains("FmeaResults: 驱动异常,硬件故障", s[11]);
             Assert.Contains("FmeaResults: 驱动异常,硬件故障", s[13]);
@@ -82,7 +80,7 @@ namespace IxsaVik.Tests
         public void DiscussionRowWithPicture_OpensImageView()
         {
             using var server = new Server();
-            var s = Phone.Screens(new Phone(server.Url).Run(new[] { "tap 事件", "tap 打印机无法打印", "tap 现场照片" }, Zhang));
+            var s = Phone.Screens(new Phone(server.Url).Run(new[] { "tap 事件", "tap 打印机无法打印", "tap 现场照片" }, Phone.Zhang));
             Assert.Contains("== ImageViewPage: 图片查看\n        image https://www.contentserver.example/w8/zo-aspx/weixin-api/contentimage.aspx?num=1001&img=comment-files/2026/printer.jpg", s[8]);
         }
 

@@ -1,4 +1,3 @@
-using IxsaVik.Entity;
 using IxsaVik.ViewModel.ModelDefine;
 using System;
 using System.Globalization;
