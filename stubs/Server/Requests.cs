@@ -13,7 +13,7 @@ partial class Store
     {
         var wizard = Wizards(call).FirstOrDefault(w => (string)w["xGuid"] == call["wizardId"]);
         if (wizard == null) return Error("服务向导不存在: " + call["wizardId"]);
-        var flow = (JObject)(call.Enterprise["flows"]?[(string)wizard["xWorkflow"]] ?? call.Enterprise["flows"]?["default"]);
+        var flow = Flow(call, (string)wizard["xWorkflow"]);
         var first = Items(flow["states"]).First();
         var role = Items(first["Actions"]).Select(a => (string)a["Parameter"]?["R_Role"]).LastOrDefault();
         return new JObject
@@ -46,7 +46,7 @@ partial class Store
         var wizard = Wizards(call).FirstOrDefault(w => (string)w["xGuid"] == Item("xWizardId"));
         if (wizard == null) return Error("服务向导不存在: " + Item("xWizardId"));
         var flowType = (string)wizard["xWorkflow"];
-        var flow = (JObject)(call.Enterprise["flows"]?[flowType] ?? call.Enterprise["flows"]?["default"]);
+        var flow = Flow(call, flowType);
         var orders = (JArray)(call.Enterprise["workorders"] ??= new JArray());
         var prefix = flowType.Substring(0, 3).ToUpperInvariant() + "-";
         var requester = User(call.Enterprise, Item("xRequestUserId"));

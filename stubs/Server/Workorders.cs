@@ -15,13 +15,12 @@ partial class Store
 
     JObject Order(Call call, string id) => Items(call.Enterprise["workorders"]).FirstOrDefault(w => (string)w["xGuid"] == id);
 
-    JObject Flow(Call call, JObject order) => (JObject)(call.Enterprise["flows"]?[(string)order["flowType"]] ?? call.Enterprise["flows"]?["default"]);
+    /// <summary>A flow type's states, or the default flow's when the type has none of its own.</summary>
+    static JObject Flow(Call call, string flowType) => (JObject)(call.Enterprise["flows"]?[flowType] ?? call.Enterprise["flows"]?["default"]);
 
-    JObject State(Call call, JObject order, string name) => Items(Flow(call, order)["states"]).FirstOrDefault(s => (string)s["Name"] == name);
+    JObject State(Call call, JObject order, string name) => Items(Flow(call, (string)order["flowType"])["states"]).FirstOrDefault(s => (string)s["Name"] == name);
 
     static bool IsDutyUser(JObject order, JObject user) => ((string)order["dutyUserId"] ?? "").Split(',').Contains((string)user["xUserId"]);
-
-    JObject UserById(Call call, string id) => User(call.Enterprise, id);
 
     /// <summary>The user's open orders of one flow type whose title or number holds the keyword.</summary>
     JToken SearchWorks(Call call)
@@ -99,7 +98,7 @@ partial class Store
     JToken WorkForward(Call call)
     {
         var order = Order(call, (string)call.Body["Instanceid"]);
-        var to = UserById(call, (string)call.Body["DutyUserId"]);
+        var to = User(call.Enterprise, (string)call.Body["DutyUserId"]);
         if (order == null) return Error("工单不存在: " + call.Body["Instanceid"]);
         if (!IsDutyUser(order, call.User)) return Alarm("您目前没有权限处理");
         if (to == null) return Alarm("用户不存在");
