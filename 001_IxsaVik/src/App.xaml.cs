@@ -56,8 +56,7 @@ namespace IxsaVik
         /// </summary>
         public static void SubtractBadge()
         {
-            // Nothing stops the count from going below zero; a negative value goes to SetBadge.
-            badge = badge - 1;
+            badge = Math.Max(badge - 1, 0);
 
             try
             {
@@ -178,8 +177,7 @@ namespace IxsaVik
         {
             try
             {
-                // The stored count is not reset here, so a later AddBadge continues from the old
-                // value.
+                badge = 0;
                 CrossBadge.Current.ClearBadge();
             }
             catch (Exception)

@@ -11,13 +11,17 @@ namespace IxsaVik.Tests
         public void Registration_BindsTheIdAndMessagesRaiseTheBadge()
         {
             using var server = new Server();
-            var s = Phone.Screens(new Phone(server.Url).Run(new[] { "notify registration 1a2b3c", "tap 工作台", "notify message 你好", "notify notification", "notify opened {\"other\":1}" }, Phone.Zhang));
+            var s = Phone.Screens(new Phone(server.Url).Run(new[] { "notify registration 1a2b3c", "tap 工作台", "notify message 你好", "notify notification", "notify opened {\"other\":1}",
+                "notify message 再次", "notify opened {}", "notify opened {}", "notify message 三" }, Phone.Zhang));
             Assert.Contains("xDebug (hidden): ##JiGuangRegId is null", s[5]);
             Assert.Contains("xDebug (hidden): [1a2b3c]OK", s[7]);
             Assert.Contains("badge: 1", s[8]);
             Assert.Contains("badge: 2", s[9]);
             Assert.StartsWith("notify opened {\"other\":1}\n== MainPage", s[10]);
             Assert.DoesNotContain("badge:", s[10]);
+            Assert.Contains("badge: 1", s[11]);
+            Assert.DoesNotContain("badge:", s[13]);
+            Assert.Contains("badge: 1", s[14]);
         }
 
         [Fact]

@@ -50,10 +50,10 @@ namespace IxsaVik.Tests
         public void Forward_MovesTheOrderToTheChosenUser()
         {
             using var server = new Server();
-            var s = Phone.Screens(new Phone(server.Url).Run(new[] { "tap 事件", "tap 打印机无法打印", "tap 派发", "type xTextAreaMemoForTrans 请协助处理", "tap 李四" }, Phone.Zhang));
-            Assert.Contains("0: 李四 | 所有者 | 服务经理", s[8]);
-            Assert.Contains("== WorkListPage: 事件列表", s[10]);
-            Assert.DoesNotContain("INC-0001", s[10]);
+            var s = Phone.Screens(new Phone(server.Url).Run(new[] { "tap 事件", "tap 打印机无法打印", "tap 派发", "tap 取消", "tap 派发", "type xTextAreaMemoForTrans 请协助处理", "tap 李四" }, Phone.Zhang));
+            Assert.Matches(@"ListForTransformUser: list\s+0: 李四 \| 所有者 \| 服务经理\s+1: 王五 \| 运维工程师\s+\[取消\]", s[10]);
+            Assert.Contains("== WorkListPage: 事件列表", s[12]);
+            Assert.DoesNotContain("INC-0001", s[12]);
             s = Phone.Screens(new Phone(server.Url).Run(new[] { "tap 事件", "tap 打印机无法打印" }, Phone.LogIn("lisi", "ls123456")));
             Assert.Contains("INC-0001 | 打印机无法打印", s[6]);
             Assert.Contains("张三 ", s[7].Substring(s[7].IndexOf("xWebViewForWorkFlowHistory")));

@@ -22,6 +22,7 @@ namespace IxsaVik.Tests
             s = Phone.Screens(new Phone(server.Url).Run(new[] { "tap 事件", "tap VPN无法连接", "tap 提交审批", "tap 确定" }, Phone.LogIn("wangwu", "ww123456")));
             Assert.Contains("INC-0002 | VPN无法连接", s[6]);
             Assert.Matches(@"工单当前状态为\s+审批中", s[9]);
+            Assert.DoesNotContain("xListCanActions:", s[9]);
             s = Phone.Screens(new Phone(server.Url).Run(new[] { "tap 事件", "tap VPN无法连接", "tap 审批", "toggle 审批结果:", "type xTextApproveMemo 不同意，请补充", "tap 确定", "back" }, Phone.LogIn("lisi", "ls123456")));
             Assert.Matches(@"xNextStepMessage2: 请填写审批结果...\s+审批结果:\s+\(on\)\s+通过", s[8]);
             Assert.Matches(@"\(off\)\s+拒绝", s[9]);

@@ -188,12 +188,11 @@ namespace IxsaVik.ViewModel
                         }
                         this.datas = JsonConvert.DeserializeObject<OneObjectWithFlowInfo>(oResult.Result);
                         // Actions are listed only when the item can act, the user has rights in
-                        // this state, and the next state has actions. Otherwise ActionsVisableTRUE
-                        // keeps whatever it held before.
+                        // this state, and the next state has actions; otherwise the list is empty.
+                        //ActionsVisableTRUE赋值
+                        ActionsVisableTRUE.Clear();
                         if (datas.xCanAction && datas.HasRightInState && datas.xNextState.Actions.Count > 0)
                         {
-                            //ActionsVisableTRUE赋值
-                            ActionsVisableTRUE.Clear();
                             foreach (var item in datas.xNextState.Actions)
                             {
                                 if (item.Visible == true)
@@ -307,8 +306,7 @@ namespace IxsaVik.ViewModel
                             throw new Exception(oJArray["AlarmMessage"].ToString());
                         }
 
-                        // Entries are appended without clearing first, so calling this again adds
-                        // duplicate users.
+                        xCanTransUsers.Clear();
                         if (oJArray["xCanTransUsers"].Type == JTokenType.Array)
                         {
                             foreach (var item in oJArray["xCanTransUsers"])
