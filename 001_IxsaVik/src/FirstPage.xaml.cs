@@ -140,7 +140,7 @@ namespace IxsaVik
 
             Device.BeginInvokeOnMainThread(() =>
             {
-                this.Navigation.PopAsync();
+                this.Navigation.RemovePage(this);
             });
         }
 

@@ -133,8 +133,9 @@ namespace Xamarin.Forms
                 {
                     try { action(); }
                     catch (Exception e) { Console.Error.WriteLine("UI thread: " + e); }
-                    finally { Interlocked.Decrement(ref _busy); }
+                    // The renderer's part (appearing calls, which start the page's loads) is work too.
                     if (Queue.Count == 0) Refresh();
+                    Interlocked.Decrement(ref _busy);
                 }
             }) { IsBackground = true, Name = "UI" };
             _thread.Start();
@@ -172,14 +173,25 @@ namespace Xamarin.Forms
         internal static void RequestStarted() => Interlocked.Increment(ref _requests);
         internal static void RequestEnded() => Interlocked.Decrement(ref _requests);
 
-        /// <summary>Waits until the UI queue is empty and no request is in flight for a short while.</summary>
+        /// <summary>Thread-pool threads running a work item now (queued items are counted apart).</summary>
+        static int ThreadPoolRunning()
+        {
+            ThreadPool.GetMaxThreads(out var max, out _);
+            ThreadPool.GetAvailableThreads(out var available, out _);
+            return max - available;
+        }
+
+        /// <summary>
+        /// Waits until, for a short while, the UI queue is empty, no request is in flight (sent and
+        /// its body not yet read) and no thread-pool work is queued or running.
+        /// </summary>
         public static void WaitIdle(int quietMs = 400, int timeoutMs = 30000)
         {
             var start = System.Environment.TickCount64;
             var quietSince = System.Environment.TickCount64;
             while (System.Environment.TickCount64 - start < timeoutMs)
             {
-                if (Volatile.Read(ref _busy) > 0 || Volatile.Read(ref _requests) > 0 || ThreadPool.PendingWorkItemCount > 0) quietSince = System.Environment.TickCount64;
+                if (Volatile.Read(ref _busy) > 0 || Volatile.Read(ref _requests) > 0 || ThreadPool.PendingWorkItemCount > 0 || ThreadPoolRunning() > 0) quietSince = System.Environment.TickCount64;
                 else if (System.Environment.TickCount64 - quietSince >= quietMs) return;
                 Thread.Sleep(20);
             }
@@ -250,7 +262,10 @@ namespace Xamarin.Forms
         }
     }
 
-    /// <summary>Counts the HTTP requests in flight, so the screen knows when the app is idle.</summary>
+    /// <summary>
+    /// Counts the HTTP requests in flight, so the screen knows when the app is idle: a request
+    /// ends when its response body has been read, or when it fails.
+    /// </summary>
     class DiagnosticListenerObserver : IObserver<System.Diagnostics.DiagnosticListener>, IObserver<KeyValuePair<string, object>>
     {
         public static void Start() => System.Diagnostics.DiagnosticListener.AllListeners.Subscribe(new DiagnosticListenerObserver());
@@ -261,10 +276,51 @@ namespace Xamarin.Forms
         public void OnNext(KeyValuePair<string, object> e)
         {
             if (e.Key == "System.Net.Http.Request") Screen.RequestStarted();
-            else if (e.Key == "System.Net.Http.Response") Screen.RequestEnded();
+            else if (e.Key == "System.Net.Http.Response")
+            {
+                var response = e.Value?.GetType().GetProperty("Response")?.GetValue(e.Value) as System.Net.Http.HttpResponseMessage;
+                if (response?.Content != null) response.Content = new ReadContent(response.Content);
+                else Screen.RequestEnded();
+            }
         }
         public void OnCompleted() { }
         public void OnError(Exception error) { }
+    }
+
+    /// <summary>A response body that ends its request once it has been read, or disposed unread.</summary>
+    class ReadContent : System.Net.Http.HttpContent
+    {
+        readonly System.Net.Http.HttpContent _inner;
+        int _ended;
+
+        public ReadContent(System.Net.Http.HttpContent inner)
+        {
+            _inner = inner;
+            foreach (var header in inner.Headers) Headers.TryAddWithoutValidation(header.Key, header.Value);
+        }
+
+        protected override async Task SerializeToStreamAsync(Stream stream, System.Net.TransportContext context)
+        {
+            try { await _inner.CopyToAsync(stream).ConfigureAwait(false); }
+            finally { End(); }
+        }
+
+        protected override bool TryComputeLength(out long length)
+        {
+            length = 0;
+            return false;
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing) { _inner.Dispose(); End(); }
+            base.Dispose(disposing);
+        }
+
+        void End()
+        {
+            if (Interlocked.Exchange(ref _ended, 1) == 0) Screen.RequestEnded();
+        }
     }
 }
 
