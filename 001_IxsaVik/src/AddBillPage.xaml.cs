@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.IO;
 using System.Net.Http;
 using System.Threading.Tasks;
@@ -82,20 +83,24 @@ namespace IxsaVik
             longButton.Pressed += (s, e) => { isRecording = true; DependencyService.Get<ICameraUsing>().StartRecord(this, false); };
             longButton.Released += (s, e) => { isRecording = false; DependencyService.Get<ICameraUsing>().EndRecord(this, false); };
             myRecordStack.Children.Add(longButton);
-            try
+            // The load is awaited inside, so the indicator stays until the data is in and any
+            // failure reaches the catch and its alert.
+            async Task LoadWithAlert()
             {
-                App.ShowLoading(true, false);
-                // LoadData is not awaited. The loading indicator is hidden straight away, and this
-                // catch only sees exceptions raised before LoadData's first await. Later failures
-                // stay on apiCallTask.
-                apiCallTask = LoadData();
-                App.ShowLoading(false, false);
+                try
+                {
+                    App.ShowLoading(true, false);
+                    apiCallTask = LoadData();
+                    await apiCallTask;
+                    App.ShowLoading(false, false);
+                }
+                catch (Exception ex)
+                {
+                    App.ShowLoading(false, false);
+                    await this.DisplayAlert(DialogTitle.异常.ToString(), ex.Message, DialogButtonText.确定.ToString());
+                }
             }
-            catch (Exception ex)
-            {
-                App.ShowLoading(false, false);
-                this.DisplayAlert(DialogTitle.异常.ToString(), ex.Message, DialogButtonText.确定.ToString());
-            }
+            LoadWithAlert();
         }
 
         private async Task LoadData()
@@ -196,13 +201,6 @@ namespace IxsaVik
 
         async void btnToSave(object sender, EventArgs e)
         {
-            // Attachment uploads are started before the field checks below and are not awaited.
-            // They go out even when validation returns early, and they can finish after the ticket
-            // post.
-            if (_fileList.Count > 0 || _voiceList.Count > 0)
-            {
-                btnUploadAll();
-            }
             try
             {
                 AddBillModelViewModel vm = (AddBillModelViewModel)this.BindingContext;
@@ -229,9 +227,9 @@ namespace IxsaVik
                 await vm.GetSConfigGetBatch();
 
                 WorkflowWzard wzard = vm.xWizard;
-                // Only the failure modes picked in the selector are sent. This value is null if
-                // the picker was never opened.
-                wzard.xFmeas = SeletedFmeaList;
+                // The failure modes picked in the selector are sent; if the picker was never
+                // opened, the preselected ones shown on the page are sent instead.
+                wzard.xFmeas = SeletedFmeaList ?? FmeaList?.Where(f => f.xIsChecked).Select(f => new FailureModel { xGuid = f.xGuid, xPid = this.currentBillId, xType = model.xWizard.xFlowType, xIsChecked = true }).ToList();
                 // With no assignee selected, an empty id is sent.
                 wzard.xDutyUserId = xStateDutyUserList.SelectedItem == null ? "" : ((ChooserResultItem)xStateDutyUserList.SelectedItem).xGuid;
                 wzard.xDutyRoleId = vm.xWizard.xDutyRoleId;
@@ -287,6 +285,11 @@ namespace IxsaVik
                 HttpResult r = await helper.PostObject(HttpHelper.UriRoute("w8/monoproxy/ProxyPost"), HttpHelper.GetPostDataObject(NiAppBase.CurrentUser.xUserId, JsonConvert.SerializeObject(wzard), "UserRequest/AddRealOneRequest"));
                 if (r.IsSuccessStatusCode)
                 {
+                    // Attachment uploads start only once the ticket is saved, and are not awaited.
+                    if (_fileList.Count > 0 || _voiceList.Count > 0)
+                    {
+                        btnUploadAll();
+                    }
                     // An empty response body is replaced with the default message before it is
                     // used.
                     r.Result = r.Result ?? NiAppBase.Default_Http_NoResult_Message;
@@ -298,6 +301,10 @@ namespace IxsaVik
                     this.Navigation.InsertPageBefore(page, this);
                     //加载完成新页面后，将当前页面从导航堆栈中移除
                     await this.Navigation.PopAsync();
+                }
+                else
+                {
+                    throw r.Exception ?? new Exception(r.ErrorMsg);
                 }
             }
             catch (Exception ex)
@@ -357,8 +364,10 @@ namespace IxsaVik
         /// </summary>
         public void btnClearCurrentAll(object sender, EventArgs e)
         {
-            // Only the displayed lists are emptied. _fileList and _voiceList keep their items, and
-            // OnAppearing rebinds them through resetAddPic_VoiceListSize.
+            // The backing lists are emptied with the displayed ones, so a later rebind does not
+            // bring the cleared attachments back.
+            _fileList.Clear();
+            _voiceList.Clear();
             this.xPictureList.HeightRequest = 0;
             this.xPictureList.ItemsSource = new List<IOFileObject>();
 

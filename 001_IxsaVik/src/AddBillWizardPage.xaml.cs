@@ -13,9 +13,13 @@ namespace IxsaVik
     {
         ObservableCollection<ListViewGroup<ModelDefine.ServiceWizard>> _allGroups;
         ObservableCollection<ListViewGroup<ModelDefine.ServiceWizard>> _expandedGroups;
-        public AddBillWizardPage()
+        /// <summary>
+        /// The flow type is taken here, because the load below starts before an object
+        /// initializer could set FlowType.
+        /// </summary>
+        public AddBillWizardPage(string flowType = null)
         {
-
+            FlowType = flowType;
             InitializeComponent();
 
 

@@ -14,12 +14,13 @@ namespace IxsaVik
         public string FlowType { get; set; }
 
         Task apiCallTask;
-		public AddBillWizardPage2 ()
+		public AddBillWizardPage2 (string flowType = null)
 		{
+            FlowType = flowType;
 			InitializeComponent ();
 
-            // FlowType is read here, before any object initializer on this page has run, so the
-            // view model gets its value at construction time.
+            // FlowType is read here, before any object initializer on this page has run, so it
+            // comes from the constructor's flowType and the view model gets it at construction time.
             AddBillWizardPage2ViewModel vm = new AddBillWizardPage2ViewModel(this) { xFlowTypeId = FlowType };
             vm.OnRefreshComplated += Vm_OnRefreshComplated;
 

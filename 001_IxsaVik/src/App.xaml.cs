@@ -232,12 +232,11 @@ namespace IxsaVik
             {
                 if (isCancel == true)
                 {
-                    // Cancelling pops a modal only when more than one is on the stack, then hides
-                    // the indicator.
+                    // Cancelling pops a modal when one is on the stack, then hides the indicator.
                     UserDialogs.Instance.Loading("Loading", async () =>
                     {
                         //监听加载取消
-                        if (App.Current.MainPage.Navigation.ModalStack.Count > 1)
+                        if (App.Current.MainPage.Navigation.ModalStack.Count > 0)
                         {
                             await App.Current.MainPage.Navigation.PopModalAsync();
                         }

@@ -42,7 +42,9 @@ namespace IxsaVik
                 Device.BeginInvokeOnMainThread(async () =>
                 {
                     // Analysis stops before navigating so repeated detections of the same code do
-                    // not push more pages.
+                    // not push more pages; detections already queued before that find it stopped.
+                    if (!zxing.IsAnalyzing)
+                        return;
                     zxing.IsAnalyzing = false;
 
                     //关闭弹窗页面

@@ -100,8 +100,11 @@ namespace IxsaVik
 
         private void xListView_ItemSelected(object sender, SelectedItemChangedEventArgs e)
         {
-            // Cast from SelectedItem, which also fires when the selection is cleared.
+            // Cast from SelectedItem; the event also fires when the selection is cleared, and
+            // then there is nothing to open.
             KMSDoc item = (KMSDoc)this.xListView.SelectedItem;
+            if (item == null)
+                return;
             DocumentView view = new DocumentView();
             view.DocId = item.xGuid;
             this.Navigation.PushAsync(view);

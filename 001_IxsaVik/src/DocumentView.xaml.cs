@@ -50,7 +50,7 @@ namespace IxsaVik
             try
             {
                 using (var client = new HttpClient())
-                using (var response = await client.GetAsync(targetUrl, HttpCompletionOption.ResponseHeadersRead))
+                using (var response = (await client.GetAsync(targetUrl, HttpCompletionOption.ResponseHeadersRead)).EnsureSuccessStatusCode())
                 using (Stream streamToReadFrom = await response.Content.ReadAsStreamAsync())
                 {
                     string fileToWriteTo = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), Path.GetFileName(targetUrl));

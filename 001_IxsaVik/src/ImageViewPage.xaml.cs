@@ -87,9 +87,10 @@ namespace IxsaVik
             set
             {
                 _Base64Image = value;
-                OnPropertyChanged("ImageBase64");
-                var memoryStream = new MemoryStream(Convert.FromBase64String(_Base64Image));
-                Image = ImageSource.FromStream(() => memoryStream);
+                OnPropertyChanged("Base64Image");
+                var imageBytes = Convert.FromBase64String(_Base64Image);
+                // Each load of the source gets a fresh stream over the same bytes.
+                Image = ImageSource.FromStream(() => new MemoryStream(imageBytes));
             }
         }
 

@@ -93,23 +93,26 @@ namespace IxsaVik
             #endregion
 
             #region 加载数据
-            try
+            // LoadData is awaited inside, so the loading overlay stays until the data arrives and
+            // errors thrown after its first await reach the catch and its alert.
+            async Task LoadWithAlert()
             {
-                App.ShowLoading(true, false);
-                //执行请求
-                this.apiCallTask = LoadData();
-                // LoadData is started but not awaited, so the loading overlay is hidden as soon as
-                // the task begins, not when the data arrives. Errors thrown after its first await
-                // stay in apiCallTask and never reach this catch.
-                App.ShowLoading(false, false);
+                try
+                {
+                    App.ShowLoading(true, false);
+                    //执行请求
+                    this.apiCallTask = LoadData();
+                    await this.apiCallTask;
+                    App.ShowLoading(false, false);
+                }
+                catch (Exception ex)
+                {
+                    // Hide the overlay here too, so a failed load does not leave it on screen.
+                    App.ShowLoading(false, false);
+                    await DisplayAlert(DialogTitle.信息.ToString(), ex.Message, DialogButtonText.确定.ToString());
+                }
             }
-            catch (Exception ex)
-            {
-                // Hide the overlay here too, so a failure while starting the load does not leave
-                // it on screen.
-                App.ShowLoading(false, false);
-                DisplayAlert(DialogTitle.信息.ToString(), ex.Message, DialogButtonText.确定.ToString());
-            }
+            LoadWithAlert();
             #endregion
         }
 

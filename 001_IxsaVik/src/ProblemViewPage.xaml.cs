@@ -13,8 +13,7 @@ namespace IxsaVik
     {
 
         /// <summary>
-        /// Holds only the comment-list task; the LoadData task assigned first is overwritten and
-        /// never observed.
+        /// Holds the load running now: LoadData's task, then the comment list's.
         /// </summary>
         private Task apiCallTask;
 
@@ -34,20 +33,26 @@ namespace IxsaVik
             BindingContext = vm;
             InitializeComponent();
 
-            try
+            // Both loads are awaited inside, so loading hides once the data is in and a failure
+            // reaches the catch and its alert.
+            async Task LoadWithAlert()
             {
-                App.ShowLoading(true, false);
-                apiCallTask = vm.LoadData();
-                apiCallTask = vm.LoadCommentList();
-                // The tasks are not awaited, so loading hides before data arrives and the catch
-                // only sees synchronous throws.
-                App.ShowLoading(false, false);
+                try
+                {
+                    App.ShowLoading(true, false);
+                    apiCallTask = vm.LoadData();
+                    await apiCallTask;
+                    apiCallTask = vm.LoadCommentList();
+                    await apiCallTask;
+                    App.ShowLoading(false, false);
+                }
+                catch (Exception ex)
+                {
+                    App.ShowLoading(false, false);
+                    await DisplayAlert(DialogTitle.信息.ToString(), ex.Message, DialogButtonText.确定.ToString());
+                }
             }
-            catch (Exception ex)
-            {
-                App.ShowLoading(false, false);
-                DisplayAlert(DialogTitle.信息.ToString(), ex.Message, DialogButtonText.确定.ToString());
-            }
+            LoadWithAlert();
         }
 
         /// <summary>

@@ -66,8 +66,8 @@ namespace IxsaVik
                 model.currentQucikUserName = chooserUser.xText;
                 if (model.IsMultiWorking)
                 {
-                    //多人模式
-                    chooserUser.xIsSelected = !chooserUser.xIsSelected;
+                    //多人模式 (a chosen user stays marked; tapping again only warns)
+                    chooserUser.xIsSelected = true;
                     // IndexOf runs on the joined string, not on the list, so it matches partial
                     // ids as well as whole ones.
                     if (model.MultiWorkingUserIds.IndexOf(chooserUser.xGuid) == -1)
@@ -475,10 +475,11 @@ namespace IxsaVik
                 await UserDialogs.Instance.AlertAsync(ex.Message, DialogTitle.异常.ToString(), DialogButtonText.确定.ToString());
 
             }
-            // The selected-users strip is cleared on every appearance, but the model's multi-user
-            // ids are left as they are.
+            // The selected-users strip is rebound on every appearance, so it shows the model's
+            // multi-user selection that is still posted.
             CurrentSeletedQucikUserButtons.ItemsSource = null;
-            CurrentSeletedQucikUserButtons.HeightRequest = 0;
+            CurrentSeletedQucikUserButtons.ItemsSource = model.MultiWorkingUserNames;
+            CurrentSeletedQucikUserButtons.HeightRequest = model.MultiWorkingUserNames.Count == 0 ? 0 : 40 * model.MultiWorkingUserNames.Count + 10;
             // Once the picker has been opened, its selection is the source of truth. A non-empty
             // selection is posted as links to this item. An empty selection deletes all of this
             // item's links, but only if failure modes exist.
@@ -547,8 +548,7 @@ namespace IxsaVik
                 }
                 else
                 {
-                    // The delete reply is parsed, but its error and alarm messages are never
-                    // shown.
+                    // The delete reply's error or alarm message, or a failed request, is shown.
                     if (model.FmeaList.Count > 0)
                     {
                         try
@@ -560,6 +560,14 @@ namespace IxsaVik
                             if (xResultList.IsSuccessStatusCode)
                             {
                                 var response = Newtonsoft.Json.JsonConvert.DeserializeObject<PostResult>(xResultList.Result);
+                                if (!response.ErrorMessage.CheckStringIsNone() || !response.AlarmMessage.CheckStringIsNone())
+                                {
+                                    await UserDialogs.Instance.AlertAsync(response.ErrorMessage.CheckStringIsNone() ? response.AlarmMessage : response.ErrorMessage, DialogTitle.信息.ToString(), DialogButtonText.确定.ToString());
+                                }
+                            }
+                            else
+                            {
+                                await UserDialogs.Instance.AlertAsync(xResultList.ErrorMsg, DialogTitle.信息.ToString(), DialogButtonText.确定.ToString());
                             }
                         }
                         catch (Exception ex)
@@ -689,8 +697,7 @@ namespace IxsaVik
         }
         /// <summary>
         /// Asks for confirmation, deletes the comment on the server, and reloads the list only when
-        /// the reply is an object with no error or alarm. Exceptions thrown here are not caught in
-        /// this async void handler.
+        /// the reply is an object with no error or alarm. A failure is shown in an alert.
         /// </summary>
         public async void btnDeleteOneVoice(Object sender, EventArgs e)
         {
@@ -705,56 +712,63 @@ namespace IxsaVik
                     string xid = commentId;
                     string xpid = billId;
                     string xtype = flowType;
-                    if (!string.IsNullOrEmpty(xid))
+                    try
                     {
-                        HttpHelper xHttpHelper = new HttpHelper();
-
-                        //获取action
-                        HttpResult xResult = await xHttpHelper.GetObjectWithProxy("Comment/wxDeleteOne?id=" + xid + "&billid=" + xpid + "&xtype=" + xtype, NiAppBase.CurrentUser);
-                        if (xResult.IsSuccessStatusCode)
+                        if (!string.IsNullOrEmpty(xid))
                         {
-                            xResult.Result = xResult.Result ?? NiAppBase.Default_Http_NoResult_Message;
-                            var errOrStatus = Newtonsoft.Json.JsonConvert.DeserializeObject<Newtonsoft.Json.Linq.JContainer>(xResult.Result);
-                            if (errOrStatus.Type == Newtonsoft.Json.Linq.JTokenType.Object)
+                            HttpHelper xHttpHelper = new HttpHelper();
+
+                            //获取action
+                            HttpResult xResult = await xHttpHelper.GetObjectWithProxy("Comment/wxDeleteOne?id=" + xid + "&billid=" + xpid + "&xtype=" + xtype, NiAppBase.CurrentUser);
+                            if (xResult.IsSuccessStatusCode)
                             {
-                                if (!(errOrStatus["ErrorMessage"] ?? string.Empty).ToString().CheckStringIsNone())
+                                xResult.Result = xResult.Result ?? NiAppBase.Default_Http_NoResult_Message;
+                                var errOrStatus = Newtonsoft.Json.JsonConvert.DeserializeObject<Newtonsoft.Json.Linq.JContainer>(xResult.Result);
+                                if (errOrStatus.Type == Newtonsoft.Json.Linq.JTokenType.Object)
                                 {
-                                    throw new Exception(errOrStatus["ErrorMessage"].ToString());
-                                }
-                                else
-                                {
-                                    if (!(errOrStatus["AlarmMessage"] ?? string.Empty).ToString().CheckStringIsNone())
+                                    if (!(errOrStatus["ErrorMessage"] ?? string.Empty).ToString().CheckStringIsNone())
                                     {
-                                        throw new Exception(errOrStatus["AlarmMessage"].ToString());
+                                        throw new Exception(errOrStatus["ErrorMessage"].ToString());
                                     }
                                     else
                                     {
-                                        await DoLoadCommentList();
+                                        if (!(errOrStatus["AlarmMessage"] ?? string.Empty).ToString().CheckStringIsNone())
+                                        {
+                                            throw new Exception(errOrStatus["AlarmMessage"].ToString());
+                                        }
+                                        else
+                                        {
+                                            await DoLoadCommentList();
 
+                                        }
                                     }
                                 }
-                            }
 
-                        }
-                        else
-                        {
-                            if (xResult.Exception != null)
-                            {
-                                throw xResult.Exception;
                             }
                             else
                             {
-                                if (xResult.ErrorMsg.Length > 0)
+                                if (xResult.Exception != null)
                                 {
-                                    throw new Exception($"连接服务器出错;({xResult.ErrorMsg})");
+                                    throw xResult.Exception;
                                 }
                                 else
                                 {
-                                    throw new Exception("连接服务器出错");
+                                    if (xResult.ErrorMsg.Length > 0)
+                                    {
+                                        throw new Exception($"连接服务器出错;({xResult.ErrorMsg})");
+                                    }
+                                    else
+                                    {
+                                        throw new Exception("连接服务器出错");
+                                    }
                                 }
-                            }
 
+                            }
                         }
+                    }
+                    catch (Exception ex)
+                    {
+                        await UserDialogs.Instance.AlertAsync(ex.Message, DialogTitle.信息.ToString(), DialogButtonText.确定.ToString());
                     }
                 }
             }
@@ -782,7 +796,13 @@ namespace IxsaVik
         }
         async void xCommentList_ItemSelected(object sender, Xamarin.Forms.SelectedItemChangedEventArgs e)
         {
-            string picPath = (e.SelectedItem as UserComment).xPath;
+            // The event also fires when the selection is cleared; a comment without a picture or
+            // voice path has nothing to show.
+            string picPath = (e.SelectedItem as UserComment)?.xPath;
+            if (picPath.CheckStringIsNone())
+            {
+                return;
+            }
             // Paths under "comment-files" are turned into a content-server URL with the unit
             // number. All other paths are passed to ShowImg as they are.
             if (picPath.IndexOf("comment-files") != -1)

@@ -86,7 +86,7 @@ namespace IxsaVik
         string formatHtmlForWorkflowHistory(List<WorkflowHisItem> WorkflowHistory)
         {
             List<string> his = new List<string>(WorkflowHistory.Count);
-            string temp = "<li><div><label class='labelForUserName'>{@username}</label><label color='labelForTime'>{@xTime}</label></div><div>{@xChangeText}</div><div class='divMemoText'>{@xMemo}</div></li>";
+            string temp = "<li><div><label class='labelForUserName'>{@username}</label><label class='labelForTime'>{@xTime}</label></div><div>{@xChangeText}</div><div class='divMemoText'>{@xMemo}</div></li>";
             foreach (var item in WorkflowHistory)
             {
                 string memo = WebUtility.HtmlEncode(item.xMemo ?? "");

@@ -356,7 +356,12 @@ function getBodyHeight(){
                         if (nAct.Parameter.R_User_IsLock != "true" && !IsUseLoopApprovalAction)
                         {
                             HttpResult responseStepUsers = await _httpHelper.GetObjectWithProxy("Workflow/GetNextStepQuickUsers?roleid=" + nAct.Parameter.R_Role + "&flowtype=" + this.flowType, NiAppBase.CurrentUser);
-                            List<ChooserResultItem> dUsersList = JsonConvert.DeserializeObject<List<ChooserResultItem>>(responseStepUsers.Result);
+                            if (!responseStepUsers.IsSuccessStatusCode)
+                            {
+                                throw responseStepUsers.Exception ?? new Exception("连接服务器出错;(" + responseStepUsers.ErrorMsg + ")");
+                            }
+                            // An empty reply counts as no quick users.
+                            List<ChooserResultItem> dUsersList = JsonConvert.DeserializeObject<List<ChooserResultItem>>(responseStepUsers.Result) ?? new List<ChooserResultItem>();
 
 
                             // Each user gets a label. Being the owner overrides the submitter

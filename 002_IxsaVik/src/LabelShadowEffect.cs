@@ -29,7 +29,7 @@ namespace IxsaVik
 			}
 			catch (Exception ex)
 			{
-				Console.WriteLine("Cannot set property on attached control. Error: ", ex.Message);
+				Console.WriteLine("Cannot set property on attached control. Error: {0}", ex.Message);
 			}
 		}
 

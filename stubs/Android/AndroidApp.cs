@@ -81,7 +81,7 @@ namespace Android.Views
 {
     [Flags] public enum WindowManagerFlags { DrawsSystemBarBackgrounds = int.MinValue }
     public enum LayerType { None, Software, Hardware }
-    public enum MotionEventActions { Down = 0, Up = 1, Move = 2 }
+    public enum MotionEventActions { Down = 0, Up = 1, Move = 2, Cancel = 3 }
 
     public class Window
     {

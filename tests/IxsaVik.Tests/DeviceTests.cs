@@ -23,7 +23,8 @@ namespace IxsaVik.Tests
                     devices.Add(JObject.Parse($"{{xGuid:'gen-{i}',xBusinessName:'交换机{i:00}',xControlAddress:'10.9.0.{i + 1}',xHostName:'sw{i}',xAvaState:1,xCapState:1}}"));
             });
             var s = Phone.Screens(new Phone(server.Url).Run(new[] { "tap 设备总数", "tap btn3", "tap btn3", "scroll xListShow", "scroll xListShow",
-                "type txtSearhKeyWord 邮件", "search txtSearhKeyWord", "refresh xListShow", "scroll xListShow", "pick xListShow 2" }, Phone.Zhang));
+                "type txtSearhKeyWord 邮件", "search txtSearhKeyWord", "refresh xListShow", "scroll xListShow", "pick xListShow 2",
+                "back", "tap btn3", "type txtSearhKeyWord 服务器", "search txtSearhKeyWord", "tap btn3" }, Phone.Zhang));
             var list = s[6];
             Assert.Contains("btn3: [1]", list);
             Assert.Contains("btn1: [23]", list);
@@ -41,6 +42,9 @@ namespace IxsaVik.Tests
             Assert.Matches(@"\s19: .*交换机13", s[13]);
             Assert.Contains("25: ", s[14]);
             Assert.Contains("== DeviceOnePage: 设备信息\n          核心数据库服务器", s[15]);
+            Assert.Contains("3: icon fa-pause-circle", s[19]);
+            Assert.Contains("0: icon fa-minus-circle #FFE74C3C | icon fa-exclamation-circle #FFFFB606 | 核心数据库服务器", s[20]);
+            Assert.DoesNotMatch(@"\s1: ", s[20]);
         }
 
         [Fact]

@@ -20,6 +20,7 @@ namespace IxsaVik.Tests
             Android.Webkit.CookieManager.Instance.SetCookie("https://service.example", "lorvitraApp_unitNumber=1001");
             Android.Webkit.CookieManager.Instance.SetCookie("https://service.example", "lorvitraApp_userlogin=zhangsan%7Czs123456;");
             Android.Webkit.CookieManager.Instance.SetCookie("https://service.example", "other=x");
+            Android.Webkit.CookieManager.Instance.SetCookie("https://service.example", "token=YWJjZA==");
             Splat.Locator.CurrentMutable.Register(() => new DroidCookieStore(), typeof(IPlatformCookieStore));
             Xamarin.Forms.Forms.Init(null, null);
         }
@@ -28,8 +29,9 @@ namespace IxsaVik.Tests
         public void CookieStoreAndCertificate_ReadStoredCodeAndLogin_SaveEncodes_ClearEmpties()
         {
             var cookies = new DroidCookieStore().CurrentCookies.ToList();
-            Assert.Equal(new[] { "lorvitraApp_unitNumber", "lorvitraApp_userlogin", "other" }, cookies.Select(c => c.Name));
+            Assert.Equal(new[] { "lorvitraApp_unitNumber", "lorvitraApp_userlogin", "other", "token" }, cookies.Select(c => c.Name));
             Assert.Equal("zhangsan%7Czs123456", cookies[1].Value, ignoreCase: true);
+            Assert.Equal("YWJjZA==", cookies[3].Value);
             Assert.Equal("service.example", cookies[0].Domain);
 
             CookieHelper.CheckCertificate();

@@ -28,9 +28,10 @@ namespace IxsaVik.Tests
         public void Opened_LandsOnThePushedAlarmOrWorkOrder()
         {
             using var server = new Server();
-            var s = Phone.Screens(new Phone(server.Url).Run(new[] { "notify opened {\"flowtype\":\"event\",\"objectid\":\"evt-2\"}", "notify opened {\"flowtype\":\"incident\",\"objectid\":\"wo-1\"}" }, Phone.Zhang));
+            var s = Phone.Screens(new Phone(server.Url).Run(new[] { "notify opened {\"flowtype\":\"event\",\"objectid\":\"evt-2\"}", "notify opened {\"flowtype\":\"incident\",\"objectid\":\"wo-1\"}", "notify opened {}" }, Phone.Zhang));
             Assert.Matches(@"== EventOnePage\s+20261202\s+门户网站响应缓慢", s[6]);
             Assert.Matches(@"== ViewOnePage: 事件\s+INC-0001\s+打印机无法打印", s[7]);
+            Assert.Contains("== MainPage: 工作台", s[8]);
         }
     }
 }

@@ -80,8 +80,10 @@ namespace IxsaVik.Tests
         public void DiscussionRowWithPicture_OpensImageView()
         {
             using var server = new Server();
-            var s = Phone.Screens(new Phone(server.Url).Run(new[] { "tap 事件", "tap 打印机无法打印", "tap 现场照片" }, Phone.Zhang));
-            Assert.Contains("== ImageViewPage: 图片查看\n        image https://www.contentserver.example/w8/zo-aspx/weixin-api/contentimage.aspx?num=1001&img=comment-files/2026/printer.jpg", s[8]);
+            var s = Phone.Screens(new Phone(server.Url).Run(new[] { "tap 事件", "tap 打印机无法打印", "tap 已重启打印机，仍然脱机", "tap 现场照片" }, Phone.Zhang));
+            Assert.StartsWith("tap 已重启打印机，仍然脱机\n== ViewOnePage: 事件", s[8]);
+            Assert.DoesNotContain("dialog", s[8]);
+            Assert.Contains("== ImageViewPage: 图片查看\n        image https://www.contentserver.example/w8/zo-aspx/weixin-api/contentimage.aspx?num=1001&img=comment-files/2026/printer.jpg", s[9]);
         }
 
         [Fact]
@@ -94,8 +96,8 @@ namespace IxsaVik.Tests
                     new WorkflowHisItem { xUserName = "<张三>", xTime = "09:00", xChangeText = "a&b", xMemo = "第一行\r\n第二行\n<i>" },
                     new WorkflowHisItem { xUserName = null, xMemo = null },
                 } });
-            Assert.Contains("<label class='labelForUserName'>&lt;张三&gt;</label><label color='labelForTime'>09:00</label></div><div>a&amp;b</div><div class='divMemoText'>备注:第一行<br>第二行<br>&lt;i&gt;</div>", html);
-            Assert.Contains("<label class='labelForUserName'></label><label color='labelForTime'></label></div><div></div><div class='divMemoText'>备注:(无)</div>", html);
+            Assert.Contains("<label class='labelForUserName'>&lt;张三&gt;</label><label class='labelForTime'>09:00</label></div><div>a&amp;b</div><div class='divMemoText'>备注:第一行<br>第二行<br>&lt;i&gt;</div>", html);
+            Assert.Contains("<label class='labelForUserName'></label><label class='labelForTime'></label></div><div></div><div class='divMemoText'>备注:(无)</div>", html);
         }
     }
 }

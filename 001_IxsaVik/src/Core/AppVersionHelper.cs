@@ -39,7 +39,12 @@ namespace IxsaVik.Core
             else
             {
                 _result.IsOk = false;
-                if (_appVer.Num0 != _lastVer.Num0)
+                // An invalid version has no numbers to compare, so no higher or lower is reported.
+                if (!_appVer.IsOk || !_lastVer.IsOk)
+                {
+                    _result.ResultType = AppCheckResultMessageType.none;
+                }
+                else if (_appVer.Num0 != _lastVer.Num0)
                 {
                     if (_appVer.Num0 < _lastVer.Num0)
                     {
@@ -115,7 +120,8 @@ namespace IxsaVik.Core
             AppVersionModel _obj = new AppVersionModel();
             _obj.Version = _version.Trim();
             string[] _array = _obj.Version.Split('.');
-            if (_array.Length == 3)
+            // Valid only with three parts that are all plain integers.
+            if (_array.Length == 3 && Array.TrueForAll(_array, _part => int.TryParse(_part, out _)))
             {
                 _obj.Num0 = int.Parse(_array[0]);
                 _obj.Num1 = int.Parse(_array[1]);

@@ -38,10 +38,9 @@ namespace IxsaVik.Core
 
                     if (_name.Trim() != "none")
                     {
-                        // Add throws if the store returns two cookies with the same name, which
-                        // would fail the type initializer and make every later use of CookieHelper
-                        // throw.
-                        dictCookiesFromStore.Add(_name, new Cookie()
+                        // When the store returns two cookies with the same name, the later one is
+                        // kept.
+                        dictCookiesFromStore[_name] = (new Cookie()
                         {
                             Name = _name,
                             Value = _value,

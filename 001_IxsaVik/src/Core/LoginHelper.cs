@@ -157,7 +157,7 @@ namespace IxsaVik.Core
                     else
                     {
                         _ResultModel.ResultType = ResultType.Error;
-                        _ResultModel.Message = _jobj["ErrorMessage"].ToString();
+                        _ResultModel.Message = _jobj["ErrorMessage"]?.ToString() ?? "出错(" + _HttpResult.Result + ")";
 
                     }
                 }

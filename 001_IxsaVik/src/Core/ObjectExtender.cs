@@ -319,14 +319,19 @@ namespace IxsaVik.Core
         public static string ToFormat(this string source, params string[] paras)
         {
             var target = source.Clone().ToString();
+            // Each parameter goes into the next "??" after the text inserted so far, taken as it
+            // is (a "$" in it is not a substitution, a "??" in it is not a placeholder).
+            int start = 0;
 
             for (int i = 0; i < paras.Length; i++)
             {
-                if (target.IndexOf("??") == -1)
+                if (target.IndexOf("??", start) == -1)
                     throw new Exception("?? 和 参数数量不匹配 ...");
 
                 Regex reg = new Regex(@"\?{2}", RegexOptions.Multiline);
-                target = reg.Replace(target, paras[i], 1);
+                int at = target.IndexOf("??", start);
+                target = reg.Replace(target, m => paras[i], 1, at);
+                start = at + (paras[i] ?? "").Length;
             }
 
             return target;

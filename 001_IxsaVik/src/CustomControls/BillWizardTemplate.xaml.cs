@@ -30,8 +30,8 @@ namespace IxsaVik.CustomControls
 
         /// <summary>
         /// Keyed by the prefixed group key of both top-level and second-level groups. Add throws on
-        /// a duplicate key, so two groups that end up with the same prefixed key, or a second build
-        /// on the same instance, will fail.
+        /// a duplicate key, so two groups that end up with the same prefixed key will fail; each
+        /// build starts it empty.
         /// </summary>
         Dictionary<string, BillWizardTemplateExpandedModel> G_LayoutsExpanded = new Dictionary<string, BillWizardTemplateExpandedModel>();
 
@@ -55,9 +55,8 @@ namespace IxsaVik.CustomControls
         }
 
         /// <summary>
-        /// Each DataSource assignment rewrites the keys in place and builds the layout again. The
-        /// keys gain another prefix on every pass, and xLayout is never cleared, so the same object
-        /// should be assigned only once per control.
+        /// Each DataSource assignment rewrites the second-level group keys in place and builds the
+        /// layout again from an empty xLayout. Those group keys gain another prefix on every pass.
         /// </summary>
         protected override void OnPropertyChanged(string propertyName = null)
         {
@@ -82,10 +81,9 @@ namespace IxsaVik.CustomControls
                             Dictionary<string, List<ServiceWizard>> ItemData = new Dictionary<string, List<ServiceWizard>>();
                             foreach (ServiceWizard subitem in ChildrenItems)
                             {
-                                // This mutates the item itself, so a later pass sees the already
-                                // prefixed key and prefixes it again ("A_1" becomes "A_A_1").
-                                subitem.xGroupKey = string.Format("{0}_{1}", item.Key, subitem.xGroupKey);
-                                string Key = subitem.xGroupKey;
+                                // The prefixed key is kept here only; the item's own key is left
+                                // as the server sent it.
+                                string Key = string.Format("{0}_{1}", item.Key, subitem.xGroupKey);
 
                                 List<ServiceWizard> SubSaveItems = null;
                                 if (ItemData.TryGetValue(Key, out SubSaveItems))
@@ -134,7 +132,9 @@ namespace IxsaVik.CustomControls
         void BuildGroup()
         {
             // The top level of DataSource.Groups is rendered by BuildBigGroupInterface; its Items
-            // become the nested sections.
+            // become the nested sections. A rebuild replaces what an earlier build drew.
+            xLayout.Children.Clear();
+            G_LayoutsExpanded.Clear();
             BuildBigGroupInterface(xLayout, DataSource?.Groups);
         }
 

@@ -46,6 +46,9 @@ namespace IxsaVik.CustomControls
                 // below ignores, so assigning loaded data never starts another load.
                 OnPropertyChanged();
 
+                // A new load replaces the tabs and the tab control of the previous one.
+                _tabItems.Clear();
+                tabViewLayout.Children.Clear();
                 DrawPage();
 
                 tabView = new TabViewControl(_tabItems, 0);

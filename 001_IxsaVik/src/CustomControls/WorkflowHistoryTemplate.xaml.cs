@@ -35,9 +35,8 @@ namespace IxsaVik.CustomControls
             //工作流
             if (propertyName == SourceDataProperty.PropertyName)
             {
-                // Assigning a null SourceData throws here, so callers must pass an object even
-                // when it has no history.
-                this.xListWorkFlowHistory.ItemsSource = this.SourceData.WorkflowHistory;
+                // A null SourceData empties the list.
+                this.xListWorkFlowHistory.ItemsSource = this.SourceData?.WorkflowHistory;
             }
         }
     }

@@ -198,8 +198,11 @@ namespace IxsaVik.ViewModel
 
         async Task ExecuteSearchCommand()
         {
-            // Search keeps the current keyword but removes any state filter before loading page 1.
+            // Search keeps the current keyword but removes any state filter, and its selected
+            // flag, before loading page 1.
             QueryItems.Clear();
+            setDefault();
+            LastParameter = "";
             await GetDeviceList(1);
         }
 
@@ -297,12 +300,13 @@ namespace IxsaVik.ViewModel
 
             this.IsLoadingIncrementally = true;
 
-            // The page index is raised on the filter object the server returned, then requested.
-            // On a successful response xFilter is replaced by the new server filter anyway.
+            // The next page after the one on the filter the server returned is requested; the
+            // filter itself is left as it is, so after a failed load the next scroll asks for the
+            // same page again. On a successful response xFilter is replaced by the new server filter.
             var pageinfo = xFilter.xPageInfo;
-            pageinfo.xPageIndex = pageinfo.xPageIndex + 1;
+            var nextPageIndex = pageinfo.xPageIndex + 1;
 
-            await GetDeviceList(pageinfo.xPageIndex);
+            await GetDeviceList(nextPageIndex);
             this.IsLoadingIncrementally = false;
         }
 

@@ -224,8 +224,7 @@ namespace IxsaVik.ViewModel
                 HttpHelper http = new HttpHelper();
                 string url = @"Event/AcceptAll";
 
-                // A non-success status returns normally. Only exceptions from the call itself
-                // reach the caller.
+                // A failed request or an error in the reply is thrown to the caller.
                 HttpResult re = await http.GetObjectWithProxy(url, NiAppBase.CurrentUser);
 
 
@@ -236,6 +235,7 @@ namespace IxsaVik.ViewModel
                     
 
                 }
+                CheckResult(re);
             }
             catch (Exception ex)
             {
@@ -273,6 +273,7 @@ namespace IxsaVik.ViewModel
                    
 
                 }
+                CheckResult(re);
             }
             catch (Exception ex)
             {
@@ -313,11 +314,39 @@ namespace IxsaVik.ViewModel
                  
 
                 }
+                CheckResult(re);
             }
             catch (Exception ex)
             {
 
                 throw ex;
+            }
+        }
+
+        /// <summary>
+        /// 请求失败或返回 ErrorMessage、AlarmMessage 时抛出异常;
+        /// </summary>
+        private static void CheckResult(HttpResult re)
+        {
+            if (!re.IsSuccessStatusCode)
+            {
+                if (re.Exception != null)
+                {
+                    throw re.Exception;
+                }
+                throw new Exception(re.ErrorMsg.Length > 0 ? "连接服务器出错;(" + re.ErrorMsg + ")" : "连接服务器出错");
+            }
+            var obj = JsonConvert.DeserializeObject<Newtonsoft.Json.Linq.JContainer>(re.Result);
+            if (obj != null && obj.Type == Newtonsoft.Json.Linq.JTokenType.Object)
+            {
+                if (!(obj["ErrorMessage"] ?? string.Empty).CheckStringIsNone())
+                {
+                    throw new Exception(obj["ErrorMessage"].ToString());
+                }
+                if (!(obj["AlarmMessage"] ?? string.Empty).CheckStringIsNone())
+                {
+                    throw new Exception(obj["AlarmMessage"].ToString());
+                }
             }
         }
 

@@ -26,7 +26,7 @@ namespace IxsaVik.ViewModel
             set
             {
                 // The ordinal comparison treats values that differ only in case as a change.
-                if (_username.Equals(value, StringComparison.Ordinal))
+                if (_username.Equals(value ?? string.Empty, StringComparison.Ordinal))
                 { return; }
 
                 _username = value ?? string.Empty;
@@ -44,7 +44,7 @@ namespace IxsaVik.ViewModel
         {
             set
             {
-                if (_FullName.Equals(value, StringComparison.Ordinal))
+                if (_FullName.Equals(value ?? string.Empty, StringComparison.Ordinal))
                 { return; }
 
                 _FullName = value ?? string.Empty;
@@ -62,7 +62,7 @@ namespace IxsaVik.ViewModel
         {
             set
             {
-                if (_OrganName.Equals(value, StringComparison.Ordinal))
+                if (_OrganName.Equals(value ?? string.Empty, StringComparison.Ordinal))
                 { return; }
 
                 _OrganName = value ?? string.Empty;
@@ -81,7 +81,7 @@ namespace IxsaVik.ViewModel
         {
             set
             {
-                if (_roleString.Equals(value, StringComparison.Ordinal))
+                if (_roleString.Equals(value ?? string.Empty, StringComparison.Ordinal))
                 { return; }
 
                 _roleString = value ?? string.Empty;
@@ -100,7 +100,7 @@ namespace IxsaVik.ViewModel
         {
             set
             {
-                if (_userImgSource.Equals(value, StringComparison.Ordinal))
+                if (_userImgSource.Equals(value ?? string.Empty, StringComparison.Ordinal))
                 { return; }
 
                 _userImgSource = value ?? string.Empty;

@@ -45,6 +45,7 @@ namespace IxsaVik.ViewModel
             if (!HasMoreItems)
                 return;
             this.IsLoadingIncrementally = true;
+            int pageIndex = MyWorkSpacePageInfoObj.PageIndex;
             try
             {
                 // Pages run from 1 to PageCount as sent by the server in CountProblems. Once
@@ -53,12 +54,13 @@ namespace IxsaVik.ViewModel
                 if (MyWorkSpacePageInfoObj.PageIndex < MyWorkSpacePageInfoObj.PageCount)
                 {
                     // PageIndex is incremented before the request goes out. If the request fails,
-                    // the index stays advanced, so the same page is not asked for again.
+                    // the catch puts it back, so the next scroll asks for the same page again.
                     await LoadMyWorkList(++MyWorkSpacePageInfoObj.PageIndex);
                 }
             }
             catch (Exception ex)
             {
+                MyWorkSpacePageInfoObj.PageIndex = pageIndex;
                 await page.DisplayAlert(DialogTitle.信息.ToString(), ex.Message, DialogButtonText.确定.ToString());
             }
             // This runs after the catch as well, so the loading indicator is always cleared. If
@@ -255,12 +257,11 @@ namespace IxsaVik.ViewModel
             try
             {
                 var httpHelper = new Core.HttpHelper();
-                // Keyword is written back to itself, so every call escapes it again. For example,
-                // "a.b" becomes "a\.b" after one search and "a\\\.b" after the next. The value is
-                // placed into the query string without URL encoding.
-                Keyword = System.Text.RegularExpressions.Regex.Escape(Keyword);
-                Keyword = Keyword.Replace("'", "");
-                string url = $"WorkflowHome/SearchWorks?worktype={"wxddwcl"}&keywords={Keyword}&includeStr={"problem"}";
+                // The escaped keyword goes into a local, so the search box keeps what the user
+                // typed, and it is URL-encoded into the query string.
+                var keyword = System.Text.RegularExpressions.Regex.Escape(Keyword);
+                keyword = keyword.Replace("'", "");
+                string url = $"WorkflowHome/SearchWorks?worktype={"wxddwcl"}&keywords={Uri.EscapeDataString(keyword)}&includeStr={"problem"}";
                 var _rst = await httpHelper.GetObjectWithProxy(url, NiAppBase.CurrentUser);
                 if (_rst.IsSuccessStatusCode)
                 {
@@ -339,14 +340,14 @@ namespace IxsaVik.ViewModel
                 if (pageno < 2)
                     return;
                 var httpHelper = new Core.HttpHelper();
-                Keyword = System.Text.RegularExpressions.Regex.Escape(Keyword);
-                Keyword = Keyword.Replace("'", "");
+                var keyword = System.Text.RegularExpressions.Regex.Escape(Keyword);
+                keyword = keyword.Replace("'", "");
                 // The paging object itself is the POST body. Datas is emptied before sending, so
                 // items already loaded are not sent back to the server.
                 MyWorkSpacePageInfoObj.PageIndex = pageno;
                 MyWorkSpacePageInfoObj.Datas = new List<FlowObjectBase>();
                 string para = Newtonsoft.Json.JsonConvert.SerializeObject(MyWorkSpacePageInfoObj);
-                string url = $"WorkflowHome/SearchWorkPerpage?worktype={"wxddwcl"}&keywords={Keyword}&includeStr={"problem"}";
+                string url = $"WorkflowHome/SearchWorkPerpage?worktype={"wxddwcl"}&keywords={Uri.EscapeDataString(keyword)}&includeStr={"problem"}";
                 var _rst = await httpHelper.PostObjectWithProxy(url, para, NiAppBase.CurrentUser);
                 if (_rst.IsSuccessStatusCode)
                 {

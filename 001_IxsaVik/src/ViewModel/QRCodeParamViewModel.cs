@@ -117,8 +117,8 @@ namespace IxsaVik.ViewModel
                 var _nvc = HttpUtility.ParseQueryString(_uri.Query);
                 // ParseQueryString groups repeated keys, so the indexer joins their values with
                 // commas, for example "a=1&a=2" gives "1,2". A parameter with no name has a null
-                // key, which ToDictionary rejects.
-                _dictForQuery = _nvc.AllKeys.ToDictionary(k => k, k => _nvc[k]);
+                // key and is left out.
+                _dictForQuery = _nvc.AllKeys.Where(k => k != null).ToDictionary(k => k, k => _nvc[k]);
             }
         }
 

@@ -201,11 +201,11 @@ namespace IxsaVik.ViewModel
             try
             {
                 var oHttpHelper = new HttpHelper();
-                //格式化输出
-                Keyword = Regex.Escape(Keyword);
-                Keyword = Keyword.Replace("'", "");
+                //格式化输出 (into a local, so the search box keeps what the user typed)
+                var keyword = Regex.Escape(Keyword);
+                keyword = keyword.Replace("'", "");
 
-                var oUrl = String.Format("User/CheckUserNameExistForRequest?keyword={0}", Keyword);
+                var oUrl = String.Format("User/CheckUserNameExistForRequest?keyword={0}", Uri.EscapeDataString(keyword));
                 var oResult = await oHttpHelper.GetObjectWithProxy(oUrl, NiAppBase.CurrentUser);
                 if (oResult.IsSuccessStatusCode)
                 {

@@ -69,13 +69,13 @@ namespace IxsaVik.ViewModel
                     try
                     {
                         IsRefreshing = true;
-                        // If loading throws, IsRefreshing stays true because the catch below does
-                        // not reset it.
                         await LoadMyWorkList("");
                         IsRefreshing = false;
                     }
                     catch (Exception ex)
                     {
+                        // A failed load ends the refresh too, so the indicator does not stay on.
+                        IsRefreshing = false;
                         await page.DisplayAlert(DialogTitle.信息.ToString(), ex.Message, DialogButtonText.确定.ToString());
 
                         return;
@@ -127,12 +127,12 @@ namespace IxsaVik.ViewModel
             {
                 var http = new HttpHelper();
                 // Regex.Escape puts a backslash before regex metacharacters, so "a.b" becomes
-                // "a\.b". It does not URL-encode, so characters such as & or # still reach the URL
-                // as they are.
+                // "a\.b". The result is URL-encoded, so characters such as & or # stay inside the
+                // keyword.
                 keyWord = System.Text.RegularExpressions.Regex.Escape(keyWord);//替换搜索关键词里面的特殊字符串
                 // The worktype value is fixed, and FlowType is sent as includeStr even when it is
                 // null.
-                var url = $"WorkflowHome/SearchWorks?worktype={"wxbillddwcl"}&keywords={keyWord}&includeStr={FlowType}";
+                var url = $"WorkflowHome/SearchWorks?worktype={"wxbillddwcl"}&keywords={Uri.EscapeDataString(keyWord)}&includeStr={FlowType}";
                 HttpResult _result = await http.GetObjectWithProxy(url, Entity.NiAppBase.CurrentUser);
                 if (_result.IsSuccessStatusCode)
                 {

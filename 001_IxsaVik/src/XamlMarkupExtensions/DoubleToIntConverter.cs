@@ -30,7 +30,7 @@ namespace IxsaVik.XamlMarkupExtensions
             if (parameter is int)
                 return (int)parameter;
             if (parameter is string)
-                return Double.Parse((string)parameter);
+                return Double.Parse((string)parameter, CultureInfo.InvariantCulture);
 
             return 1;
         }

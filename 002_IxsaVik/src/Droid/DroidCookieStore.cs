@@ -83,9 +83,9 @@ namespace IxsaVik.Droid
 					var items = str.Split(' ');
 					foreach (var item in items.Where(cp => cp.Contains("=")))
 					{
-						// Empty parts are dropped and only the text between the first and second
-						// '=' becomes the value.
-						var items2 = item.Split(new[] { '=' }, StringSplitOptions.RemoveEmptyEntries);
+						// Split at the first '=' only, so a value holding '=' (base64 padding) is
+						// kept whole; an empty name or value is dropped.
+						var items2 = item.Split(new[] { '=' }, 2, StringSplitOptions.RemoveEmptyEntries);
 						if (items2.Length < 2)
 							continue;
 						items2[0] = items2[0].Contains(":") ? items2[0].Substring(0, items2[0].IndexOf(":")) : items2[0];

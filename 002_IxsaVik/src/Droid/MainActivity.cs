@@ -158,6 +158,11 @@ namespace IxsaVik.Droid
 						LoadApplication(myApp);
 						myApp.RunApp();
 					}
+					else
+					{
+						// An empty payload names no item: the catch below starts the app plainly.
+						throw new JSONException("actionJson is empty");
+					}
 				}
 				catch (JSONException e)
 				{
@@ -276,7 +281,14 @@ namespace IxsaVik.Droid
 
 					if ((int)Android.OS.Build.VERSION.SdkInt >= 19)
 					{
-						uri = Android.Net.Uri.Parse("file://" + GetPath(BaseContext, data.Data));
+						string path = GetPath(BaseContext, data.Data);
+						// No readable file behind the pick (a cloud photo, another volume): nothing is attached.
+						if (path == null || !System.IO.File.Exists(path))
+						{
+							Toast.MakeText(this, "无法读取所选图片", ToastLength.Short).Show();
+							return;
+						}
+						uri = Android.Net.Uri.Parse("file://" + path);
 						data.SetData(uri); //bug修改 20171026
 					}
 
@@ -302,6 +314,10 @@ namespace IxsaVik.Droid
 				{
 					Uri uri = data.Data;
 					Toast.MakeText(this, uri.ToString(), ToastLength.Short).Show();
+					// The recording is handed to the page that asked for it, as a voice attachment.
+					IOFileObject obj = new IOFileObject();
+					obj.xPath = GetPath(BaseContext, uri);
+					MyBillPage?.CallbackTwo(obj);
 				}
 
 			}
@@ -331,8 +347,8 @@ namespace IxsaVik.Droid
 			intent.PutExtra("aspectX", 1);
 			intent.PutExtra("aspectY", 1);
 			// outputX , outputY : 剪裁图片的宽高
-			intent.PutExtra("outputX", "150");
-			intent.PutExtra("outputY", "150");
+			intent.PutExtra("outputX", 150);
+			intent.PutExtra("outputY", 150);
 			intent.PutExtra(MediaStore.ExtraVideoQuality, 1);
 			intent.PutExtra(MediaStore.ExtraOutput, Uri.FromFile(IxsaVik.Droid.CameraHelper._finalFile));
 			this.StartActivityForResult(intent, Display_RequestCode);
@@ -367,9 +383,14 @@ namespace IxsaVik.Droid
 				else if (isDownloadsDocument(uri))
 				{// DownloadsProvider
 					var id = DocumentsContract.GetDocumentId(uri);
+					// Newer systems give "raw:<path>" or other non-numeric ids.
+					if (id.StartsWith("raw:"))
+						return id.Substring(4);
+					if (!long.TryParse(id, out long downloadId))
+						return null;
 					var uriTemp = ContentUris.WithAppendedId(
 									 Uri.Parse("content://downloads/public_downloads"),
-									  long.Parse(id));
+									  downloadId);
 
 					return getDataColumn(context, uriTemp, null, null);
 				}
@@ -507,6 +528,8 @@ namespace IxsaVik.Droid
 		{
 			try
 			{
+				// A recorder left from a test recording is released before the new one.
+				recorder?.Release();
 				recorder = new MediaRecorder();
 				recorder.SetAudioSource(AudioSource.Mic);
 				recorder.SetOutputFormat(OutputFormat.Mpeg4);
@@ -514,6 +537,10 @@ namespace IxsaVik.Droid
 			}
 			catch
 			{
+				// No microphone (no permission, or busy): nothing is recorded.
+				recorder?.Release();
+				recorder = null;
+				return;
 			}
 			MyBillPage = BillPage;
 
@@ -568,6 +595,12 @@ namespace IxsaVik.Droid
 					{
 						//检索通话记录，开始录音，然离开APP，退出。无法中断
 					}
+					finally
+					{
+						// Released even when Stop throws (a very short recording), so the microphone is freed.
+						recorder?.Release();
+						recorder = null;
+					}
 					isRecoding = false;
 					Device.BeginInvokeOnMainThread(async () =>
 					{
@@ -619,7 +652,10 @@ namespace IxsaVik.Droid
 			}
 			catch (System.Exception e)
 			{
-
+				// The file can't be opened: nothing plays, and the button is handed back as at the end.
+				player.Release();
+				OnCompletion(null);
+				return;
 			}
 			player.Start();
 
@@ -627,6 +663,7 @@ namespace IxsaVik.Droid
 
 		public void OnCompletion(MediaPlayer mp)
 		{
+			mp?.Release();
 			if(MyBillPage!=null)
 			MyBillPage.CallbackThree("playend", MyCickedButton);
 		}

@@ -21,8 +21,8 @@ namespace IxsaVik.Droid
 		{
 			base.OnElementChanged(e);
 			var TestButton = e.NewElement as NewButton;
-			// Only Down and Up are forwarded; a cancelled touch, such as one taken over by a
-			// scroll, never calls OnReleased.
+			// Down is forwarded as a press; Up, or a cancelled touch such as one taken over by a
+			// scroll, as a release.
 			Control.Touch += delegate (object sender, Android.Views.View.TouchEventArgs args)
 			{
 				//按下按钮触发
@@ -32,7 +32,7 @@ namespace IxsaVik.Droid
 				}
 
 				//释放按钮触发
-				else if (args.Event.Action == MotionEventActions.Up)
+				else if (args.Event.Action == MotionEventActions.Up || args.Event.Action == MotionEventActions.Cancel)
 				{
 					TestButton.OnReleased();
 				}
