@@ -515,27 +515,7 @@ namespace IxsaVik
                         HttpHelper xHttpHelper = new HttpHelper();
                         string url = "FailureModel/AddFMEARefMore";
                         HttpResult xResult = await xHttpHelper.PostObjectWithProxy(url, Newtonsoft.Json.JsonConvert.SerializeObject(foureps), NiAppBase.CurrentUser);
-                        if (xResult.IsSuccessStatusCode)
-                        {
-                            var response = Newtonsoft.Json.JsonConvert.DeserializeObject<PostResult>(xResult.Result);
-                            if (!response.ErrorMessage.CheckStringIsNone())
-                            {
-                                await UserDialogs.Instance.AlertAsync(response.ErrorMessage, DialogTitle.信息.ToString(), DialogButtonText.确定.ToString());
-                            }
-                            else
-                            {
-                                if (!response.AlarmMessage.CheckStringIsNone())
-                                {
-                                    await UserDialogs.Instance.AlertAsync(response.AlarmMessage, DialogTitle.信息.ToString(), DialogButtonText.确定.ToString());
-                                }
-
-                            }
-
-                        }
-                        else
-                        {
-                            await UserDialogs.Instance.AlertAsync(xResult.ErrorMsg, DialogTitle.信息.ToString(), DialogButtonText.确定.ToString());
-                        }
+                        await ShowFmeaRefResult(xResult);
                     }
                     catch (Exception ex)
                     {
@@ -557,18 +537,7 @@ namespace IxsaVik
                             HttpHelper xHttpHelperList = new HttpHelper();
                             //获取action
                             HttpResult xResultList = await xHttpHelperList.GetObjectWithProxy("FailureModel/DeleteFMEARefbyBillId?pid=" + billId, NiAppBase.CurrentUser);
-                            if (xResultList.IsSuccessStatusCode)
-                            {
-                                var response = Newtonsoft.Json.JsonConvert.DeserializeObject<PostResult>(xResultList.Result);
-                                if (!response.ErrorMessage.CheckStringIsNone() || !response.AlarmMessage.CheckStringIsNone())
-                                {
-                                    await UserDialogs.Instance.AlertAsync(response.ErrorMessage.CheckStringIsNone() ? response.AlarmMessage : response.ErrorMessage, DialogTitle.信息.ToString(), DialogButtonText.确定.ToString());
-                                }
-                            }
-                            else
-                            {
-                                await UserDialogs.Instance.AlertAsync(xResultList.ErrorMsg, DialogTitle.信息.ToString(), DialogButtonText.确定.ToString());
-                            }
+                            await ShowFmeaRefResult(xResultList);
                         }
                         catch (Exception ex)
                         {
@@ -599,6 +568,35 @@ namespace IxsaVik
                 }
             }
         }
+        /// <summary>
+        /// Shows the reply to adding or deleting failure-mode links: its error message, else its
+        /// alarm message, or the failed request's message.
+        /// </summary>
+        async Task ShowFmeaRefResult(HttpResult xResult)
+        {
+            if (xResult.IsSuccessStatusCode)
+            {
+                var response = Newtonsoft.Json.JsonConvert.DeserializeObject<PostResult>(xResult.Result);
+                if (!response.ErrorMessage.CheckStringIsNone())
+                {
+                    await UserDialogs.Instance.AlertAsync(response.ErrorMessage, DialogTitle.信息.ToString(), DialogButtonText.确定.ToString());
+                }
+                else
+                {
+                    if (!response.AlarmMessage.CheckStringIsNone())
+                    {
+                        await UserDialogs.Instance.AlertAsync(response.AlarmMessage, DialogTitle.信息.ToString(), DialogButtonText.确定.ToString());
+                    }
+
+                }
+
+            }
+            else
+            {
+                await UserDialogs.Instance.AlertAsync(xResult.ErrorMsg, DialogTitle.信息.ToString(), DialogButtonText.确定.ToString());
+            }
+        }
+
         /// <summary>
         /// Uses the same array-or-error-object reply shape as the failure-mode load. Each comment
         /// row is given 190 units of height, so four comments give 760.

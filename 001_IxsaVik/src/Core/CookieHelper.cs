@@ -40,14 +40,14 @@ namespace IxsaVik.Core
                     {
                         // When the store returns two cookies with the same name, the later one is
                         // kept.
-                        dictCookiesFromStore[_name] = (new Cookie()
+                        dictCookiesFromStore[_name] = new Cookie()
                         {
                             Name = _name,
                             Value = _value,
                             Expires = DateTime.Now.AddYears(1),
                             Path = _path,
                             Domain = new Uri("https://www.service-host.example").DnsSafeHost
-                        });
+                        };
                     }
                 }
             }

@@ -82,57 +82,17 @@ namespace IxsaVik.ViewModel
                     // A null body becomes the default no-result message, so the parse below always
                     // gets a string.
                     re.Result = re.Result ?? NiAppBase.Default_Http_NoResult_Message;
-
-                 
-                  
-
-
-                    var obj = JsonConvert.DeserializeObject<Newtonsoft.Json.Linq.JContainer>(re.Result);
-
-                    // Only a JSON object is read. For an array body, or an object without
-                    // xRecordSet, xListItems keeps its previous value.
-                    if (obj.Type == Newtonsoft.Json.Linq.JTokenType.Object)
-                    {
-                        // ErrorMessage is checked before AlarmMessage. A non-blank value in either
-                        // one throws before the list is touched.
-                        if (!(obj["ErrorMessage"] ?? string.Empty).CheckStringIsNone())
-                        {
-                            throw new Exception(obj["ErrorMessage"].ToString());
-                        }
-                        if (!(obj["AlarmMessage"] ?? string.Empty).CheckStringIsNone())
-                        {
-                            throw new Exception(obj["AlarmMessage"].ToString());
-                        }
-
-                        //转换成实体;
-                        if (obj["xRecordSet"] != null)
-                        {
-                            xListItems = JsonConvert.DeserializeObject<List<EventOne>>((obj["xRecordSet"]).ToStringWithTry());
-                        }
-                    }
-
                 }
-                else
+                // A failed request, or an ErrorMessage or AlarmMessage in the reply, throws before
+                // the list is touched.
+                var obj = CheckResult(re);
+
+                // Only a JSON object is read. For an array body, or an object without
+                // xRecordSet, xListItems keeps its previous value.
+                if (obj.Type == Newtonsoft.Json.Linq.JTokenType.Object && obj["xRecordSet"] != null)
                 {
-                    #region 请求错误
-
-                    // On a failed status, the transport exception is rethrown as it is. Otherwise
-                    // ErrorMsg is added to the message when it is non-empty.
-                    if (re.Exception != null)
-                    {
-                        throw re.Exception;
-                    }
-
-                    if (re.ErrorMsg.Length > 0)
-                    {
-                        throw new Exception("连接服务器出错;(" + re.ErrorMsg + ")");
-                    }
-                    else
-                    {
-                        throw new Exception("连接服务器出错");
-                    }
-
-                    #endregion
+                    //转换成实体;
+                    xListItems = JsonConvert.DeserializeObject<List<EventOne>>((obj["xRecordSet"]).ToStringWithTry());
                 }
             }
             catch (Exception ex)
@@ -161,46 +121,15 @@ namespace IxsaVik.ViewModel
                 if (re.IsSuccessStatusCode)
                 {
                     re.Result = re.Result ?? NiAppBase.Default_Http_NoResult_Message;
-                    var obj = JsonConvert.DeserializeObject<Newtonsoft.Json.Linq.JContainer>(re.Result);
-
-                    // Unlike the list, the whole response body is mapped onto EventOne, not a
-                    // nested field.
-                    if (obj.Type == Newtonsoft.Json.Linq.JTokenType.Object)
-                    {
-                        if (!(obj["ErrorMessage"] ?? string.Empty).CheckStringIsNone())
-                        {
-                            throw new Exception(obj["ErrorMessage"].ToString());
-                        }
-                        if (!(obj["AlarmMessage"] ?? string.Empty).CheckStringIsNone())
-                        {
-                            throw new Exception(obj["AlarmMessage"].ToString());
-                        }
-
-
-                        //转换成实体;
-                        xEventOne = JsonConvert.DeserializeObject<EventOne>(re.Result);
-                    }
-
                 }
-                else
+                var obj = CheckResult(re);
+
+                // Unlike the list, the whole response body is mapped onto EventOne, not a
+                // nested field.
+                if (obj.Type == Newtonsoft.Json.Linq.JTokenType.Object)
                 {
-                    #region 请求错误
-
-                    if (re.Exception != null)
-                    {
-                        throw re.Exception;
-                    }
-
-                    if (re.ErrorMsg.Length > 0)
-                    {
-                        throw new Exception("连接服务器出错;(" + re.ErrorMsg + ")");
-                    }
-                    else
-                    {
-                        throw new Exception("连接服务器出错");
-                    }
-
-                    #endregion
+                    //转换成实体;
+                    xEventOne = JsonConvert.DeserializeObject<EventOne>(re.Result);
                 }
             }
             catch (Exception ex)
@@ -324,10 +253,13 @@ namespace IxsaVik.ViewModel
         }
 
         /// <summary>
-        /// 请求失败或返回 ErrorMessage、AlarmMessage 时抛出异常;
+        /// 请求失败或返回 ErrorMessage、AlarmMessage 时抛出异常; 否则返回解析后的回复 (空回复为 null).
+        /// A failed status rethrows the transport exception as it is, or else adds ErrorMsg to the
+        /// message when it is non-empty. ErrorMessage is checked before AlarmMessage.
         /// </summary>
-        private static void CheckResult(HttpResult re)
+        private static Newtonsoft.Json.Linq.JContainer CheckResult(HttpResult re)
         {
+            #region 请求错误
             if (!re.IsSuccessStatusCode)
             {
                 if (re.Exception != null)
@@ -336,6 +268,7 @@ namespace IxsaVik.ViewModel
                 }
                 throw new Exception(re.ErrorMsg.Length > 0 ? "连接服务器出错;(" + re.ErrorMsg + ")" : "连接服务器出错");
             }
+            #endregion
             var obj = JsonConvert.DeserializeObject<Newtonsoft.Json.Linq.JContainer>(re.Result);
             if (obj != null && obj.Type == Newtonsoft.Json.Linq.JTokenType.Object)
             {
@@ -348,6 +281,7 @@ namespace IxsaVik.ViewModel
                     throw new Exception(obj["AlarmMessage"].ToString());
                 }
             }
+            return obj;
         }
 
 

@@ -652,9 +652,9 @@ namespace IxsaVik.Droid
 			}
 			catch (System.Exception e)
 			{
-				// The file can't be opened: nothing plays, and the button is handed back as at the end.
-				player.Release();
-				OnCompletion(null);
+				// The file can't be opened: nothing plays; the player is released and the button
+				// handed back as at the end.
+				OnCompletion(player);
 				return;
 			}
 			player.Start();
