@@ -12,10 +12,10 @@ namespace IxsaVik
         {
             InitializeComponent();
 
-            var TagPageViewModel = new DocViewPageViewModel(this);
-            TagPageViewModel.Url = docUrl;
+            var viewModel = new DocViewPageViewModel(this);
+            viewModel.Url = docUrl;
 
-            this.BindingContext = TagPageViewModel;
+            this.BindingContext = viewModel;
         }
 
         //-------------------------------------------------------------------  

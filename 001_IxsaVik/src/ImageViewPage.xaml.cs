@@ -17,7 +17,6 @@ namespace IxsaVik
 
         public ImageViewPage(string base64picture, bool isPath = false)
         {
-            #region MyRegion
             if (!isPath)
             {
                 _Base64Image = base64picture;
@@ -31,7 +30,6 @@ namespace IxsaVik
             this.BindingContext = new ImageFullViewPageViewModel();
 
             InitializeComponent();
-            #endregion
         }
 
         protected async override void OnAppearing()

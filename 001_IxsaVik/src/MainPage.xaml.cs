@@ -382,7 +382,7 @@ namespace IxsaVik
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        public async void onBtnToAddBillClicked2(object sender, EventArgs e)
+        public async void onBtnToAddBillClicked(object sender, EventArgs e)
         {
             var page = new AddBillWizardPage2();
             await Navigation.PushAsync(page);

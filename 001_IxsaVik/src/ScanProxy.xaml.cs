@@ -32,7 +32,7 @@ namespace IxsaVik
             try
             {
                 App.ShowLoading(true);
-                await __ScanHandle(CodeText);
+                await ScanHandle(CodeText);
                 App.ShowLoading(false);
             }
             catch (Exception ex)
@@ -46,7 +46,7 @@ namespace IxsaVik
         /// <summary>
         /// 处理二维码入口
         /// </summary>
-        private async Task __ScanHandle(String scanCodeText)
+        private async Task ScanHandle(String scanCodeText)
         {
             // Prefix match ignores case on both sides; any other text is rejected and the page
             // pops.

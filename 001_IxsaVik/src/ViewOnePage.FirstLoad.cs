@@ -70,13 +70,13 @@ namespace IxsaVik
                 App.ShowLoading(false, false);
                 await UserDialogs.Instance.AlertAsync(err.Message, DialogTitle.信息.ToString(), DialogButtonText.确定.ToString());
                 WorkListPage page = new WorkListPage(this.flowType);
-                var dd = this.Navigation.NavigationStack.ToList();
+                var pagesBefore = this.Navigation.NavigationStack.ToList();
                 await this.Navigation.PushAsync(page);
                 // Start at 1 so the root page stays and every page that was above it is removed
                 // once the task list is pushed, leaving root, then the task list.
-                for (var i = 1; i < dd.Count; i++)
+                for (var i = 1; i < pagesBefore.Count; i++)
                 {
-                    this.Navigation.RemovePage(dd[i]);
+                    this.Navigation.RemovePage(pagesBefore[i]);
                 }
             }
         }

@@ -86,7 +86,7 @@ namespace IxsaVik.CustomControls
         private void DrawPage()
         {
             //基本信息
-            ScrollView asv = new ScrollView
+            ScrollView basicInfoView = new ScrollView
             {
                 HorizontalOptions = LayoutOptions.FillAndExpand,
                 VerticalOptions = LayoutOptions.FillAndExpand,
@@ -98,11 +98,11 @@ namespace IxsaVik.CustomControls
                 }
             };
 
-            StackLayout currentLayout = (StackLayout)asv.Content;
+            StackLayout currentLayout = (StackLayout)basicInfoView.Content;
 
             // The count in the title is the number of groups, not rows. For example, 2 groups of 5
             // items each gives "基本信息(2)".
-            _tabItems.Add(new TabItem(string.Format("基本信息({0})", xViewOneData.xBillGroups?.Count ?? 0), asv));
+            _tabItems.Add(new TabItem(string.Format("基本信息({0})", xViewOneData.xBillGroups?.Count ?? 0), basicInfoView));
 
             if (xViewOneData.xBillGroups != null && xViewOneData.xBillGroups.Count > 0)
             {
@@ -166,7 +166,7 @@ namespace IxsaVik.CustomControls
             }
 
             //审批情况
-            ScrollView aj = new ScrollView
+            ScrollView approvalView = new ScrollView
             {
                 HorizontalOptions = LayoutOptions.FillAndExpand,
                 VerticalOptions = LayoutOptions.FillAndExpand,
@@ -178,10 +178,10 @@ namespace IxsaVik.CustomControls
                 }
             };
 
-            currentLayout = (StackLayout)aj.Content;
+            currentLayout = (StackLayout)approvalView.Content;
 
             // As with the first tab, this counts approval groups, not the entries inside them.
-            _tabItems.Add(new TabItem(string.Format("审批情况({0})", xViewOneData.xBillApproval?.Count ?? 0), aj));
+            _tabItems.Add(new TabItem(string.Format("审批情况({0})", xViewOneData.xBillApproval?.Count ?? 0), approvalView));
 
             if (xViewOneData.xBillApproval != null && xViewOneData.xBillApproval.Count > 0)
             {
@@ -189,8 +189,8 @@ namespace IxsaVik.CustomControls
                 {
                     // The approval tab shows only each entry's xLabel, one Label per entry under
                     // its group title. xValue is not displayed here.
-                    Label lSt = new Label { Text = item.xGroupTitle, HorizontalOptions = LayoutOptions.FillAndExpand, FontSize = 14, TextColor = Color.FromHex("#0873b9") };
-                    currentLayout.Children.Add(lSt);
+                    Label groupTitle = new Label { Text = item.xGroupTitle, HorizontalOptions = LayoutOptions.FillAndExpand, FontSize = 14, TextColor = Color.FromHex("#0873b9") };
+                    currentLayout.Children.Add(groupTitle);
 
                     item.xItems = item.xItems ?? new List<WeixinViewOneItem>();
                     for (int i = 0; i < item.xItems.Count; i++)
@@ -204,7 +204,7 @@ namespace IxsaVik.CustomControls
             }
 
             //请求人信息
-            ScrollView ab = new ScrollView
+            ScrollView requestUserView = new ScrollView
             {
                 HorizontalOptions = LayoutOptions.FillAndExpand,
                 VerticalOptions = LayoutOptions.FillAndExpand,
@@ -216,16 +216,16 @@ namespace IxsaVik.CustomControls
                 }
             };
             
-            currentLayout = (StackLayout)ab.Content;
+            currentLayout = (StackLayout)requestUserView.Content;
 
-            _tabItems.Add(new TabItem(string.Format("请求人信息({0})", xViewOneData.xBillUser?.Count ?? 0), ab));
+            _tabItems.Add(new TabItem(string.Format("请求人信息({0})", xViewOneData.xBillUser?.Count ?? 0), requestUserView));
 
             if (xViewOneData.xBillUser != null && xViewOneData.xBillUser.Count > 0)
             {
                 foreach (var item in xViewOneData.xBillUser)
                 {
-                    Label lUt = new Label { Text = item.xGroupTitle, HorizontalOptions = LayoutOptions.FillAndExpand, FontSize = 14, TextColor = Color.FromHex("#0873b9") };
-                    currentLayout.Children.Add(lUt);
+                    Label groupTitle = new Label { Text = item.xGroupTitle, HorizontalOptions = LayoutOptions.FillAndExpand, FontSize = 14, TextColor = Color.FromHex("#0873b9") };
+                    currentLayout.Children.Add(groupTitle);
 
                     // This grid fills the width, unlike the basic info and device grids, which use
                     // StartAndExpand.
@@ -267,7 +267,7 @@ namespace IxsaVik.CustomControls
             }
 
             //设备信息
-            ScrollView acI = new ScrollView
+            ScrollView deviceView = new ScrollView
             {
                 HorizontalOptions = LayoutOptions.FillAndExpand,
                 VerticalOptions = LayoutOptions.FillAndExpand,
@@ -279,16 +279,16 @@ namespace IxsaVik.CustomControls
                 }
             };
             
-            currentLayout = (StackLayout)acI.Content;
+            currentLayout = (StackLayout)deviceView.Content;
 
-            _tabItems.Add(new TabItem(string.Format("设备信息({0})", xViewOneData.xBillITComp?.Count ?? 0), acI));
+            _tabItems.Add(new TabItem(string.Format("设备信息({0})", xViewOneData.xBillITComp?.Count ?? 0), deviceView));
 
             if (xViewOneData.xBillITComp != null && xViewOneData.xBillITComp.Count > 0)
             {
                 foreach (var item in xViewOneData.xBillITComp)
                 {
-                    Label lxT = new Label { Text = item.xGroupTitle, HorizontalOptions = LayoutOptions.FillAndExpand, FontSize = 14, TextColor = Color.FromHex("#0873b9") };
-                    currentLayout.Children.Add(lxT);
+                    Label groupTitle = new Label { Text = item.xGroupTitle, HorizontalOptions = LayoutOptions.FillAndExpand, FontSize = 14, TextColor = Color.FromHex("#0873b9") };
+                    currentLayout.Children.Add(groupTitle);
 
                     Grid _grid = new Grid
                     {
@@ -326,7 +326,7 @@ namespace IxsaVik.CustomControls
             }
 
             //处理历史
-            ScrollView ac = new ScrollView
+            ScrollView historyView = new ScrollView
             {
                 HorizontalOptions = LayoutOptions.FillAndExpand,
                 VerticalOptions = LayoutOptions.FillAndExpand,
@@ -338,16 +338,16 @@ namespace IxsaVik.CustomControls
                 }
             };
 
-            currentLayout = (StackLayout)ac.Content;
+            currentLayout = (StackLayout)historyView.Content;
 
-            _tabItems.Add(new TabItem(string.Format("处理历史({0})", xViewOneData.xBillHistory?.Count ?? 0), ac));
+            _tabItems.Add(new TabItem(string.Format("处理历史({0})", xViewOneData.xBillHistory?.Count ?? 0), historyView));
 
             if (xViewOneData.xBillHistory != null && xViewOneData.xBillHistory.Count > 0)
             {
                 foreach (var item in xViewOneData.xBillHistory)
                 {
-                    Label lutE = new Label { Text = item.xGroupTitle, HorizontalOptions = LayoutOptions.FillAndExpand, FontSize = 14, TextColor = Color.FromHex("#0873b9") };
-                    currentLayout.Children.Add(lutE);
+                    Label groupTitle = new Label { Text = item.xGroupTitle, HorizontalOptions = LayoutOptions.FillAndExpand, FontSize = 14, TextColor = Color.FromHex("#0873b9") };
+                    currentLayout.Children.Add(groupTitle);
                     
                     // As in the approval tab, history entries show only xLabel, with each entry as
                     // its own Label below the group title.

@@ -298,7 +298,7 @@ namespace IxsaVik.ViewModel
                         {
                             foreach (Newtonsoft.Json.Linq.JObject sub_obj in _jobjArry["Problems"])
                             {
-                                NewMethod(sub_obj);
+                                AddListItem(sub_obj);
                             }
                         }
                     }
@@ -403,7 +403,7 @@ namespace IxsaVik.ViewModel
         /// Maps one JSON problem to a FlowObjectBase and appends it to xListItems. Missing fields
         /// go through ToStringWithTry.
         /// </summary>
-        private void NewMethod(Newtonsoft.Json.Linq.JObject sub_obj)
+        private void AddListItem(Newtonsoft.Json.Linq.JObject sub_obj)
         {
             FlowObjectBase item = new FlowObjectBase();
             item.xTitle = sub_obj["xTitle"].ToStringWithTry();

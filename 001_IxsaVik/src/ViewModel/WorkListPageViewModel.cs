@@ -161,42 +161,42 @@ namespace IxsaVik.ViewModel
                     {
                         foreach (Newtonsoft.Json.Linq.JObject sub_obj in (IEnumerable<JToken>)jResult["Incidents"])
                         {
-                            NewMethod(sub_obj);
+                            AddListItem(sub_obj);
                         }
                     }
                     if ((jResult["Problems"] != null))
                     {
                         foreach (Newtonsoft.Json.Linq.JObject sub_obj in (IEnumerable<JToken>)jResult["Problems"])
                         {
-                            NewMethod(sub_obj);
+                            AddListItem(sub_obj);
                         }
                     }
                     if ((jResult["Requirements"] != null))
                     {
                         foreach (Newtonsoft.Json.Linq.JObject sub_obj in (IEnumerable<JToken>)jResult["Requirements"])
                         {
-                            NewMethod(sub_obj);
+                            AddListItem(sub_obj);
                         }
                     }
                     if ((jResult["Defects"] != null))
                     {
                         foreach (Newtonsoft.Json.Linq.JObject sub_obj in (IEnumerable<JToken>)jResult["Defects"])
                         {
-                            NewMethod(sub_obj);
+                            AddListItem(sub_obj);
                         }
                     }
                     if ((jResult["Developments"] != null))
                     {
                         foreach (Newtonsoft.Json.Linq.JObject sub_obj in (IEnumerable<JToken>)jResult["Developments"])
                         {
-                            NewMethod(sub_obj);
+                            AddListItem(sub_obj);
                         }
                     }
                     if ((jResult["Changes"] != null))
                     {
                         foreach (Newtonsoft.Json.Linq.JObject sub_obj in (IEnumerable<JToken>)jResult["Changes"])
                         {
-                            NewMethod(sub_obj);
+                            AddListItem(sub_obj);
                         }
                     }
 
@@ -226,7 +226,7 @@ namespace IxsaVik.ViewModel
         /// Copies only the eight fields the list row uses; every other FlowObjectBase field keeps
         /// its default.
         /// </summary>
-        private void NewMethod(JObject sub_obj)
+        private void AddListItem(JObject sub_obj)
         {
             FlowObjectBase obj = new FlowObjectBase();
             obj.xTitle = sub_obj["xTitle"].ToStringWithTry();
