@@ -32,11 +32,11 @@ namespace IxsaVik
             {
                 // EnableBackButtonOverride is set in XAML, so this check only sees it after
                 // InitializeComponent.
-                this.CustomBackButtonAction = (Action)(async () =>
+                this.CustomBackButtonAction = async () =>
                 {
                     // Back skips intermediate pages, such as the scanner, and returns to the root.
                     await this.Navigation.PopToRootAsync();
-                });
+                };
             }
 
         }

@@ -157,44 +157,44 @@ namespace IxsaVik.ViewModel
                     xListItems = new ObservableCollection<FlowObjectBase>();
                     // Kinds are appended in a fixed order: incidents, problems, requirements,
                     // defects, developments, then changes. A missing key skips that kind.
-                    if ((jResult["Incidents"] != null))
+                    if (jResult["Incidents"] != null)
                     {
-                        foreach (Newtonsoft.Json.Linq.JObject sub_obj in (IEnumerable<JToken>)jResult["Incidents"])
+                        foreach (Newtonsoft.Json.Linq.JObject sub_obj in jResult["Incidents"])
                         {
                             AddListItem(sub_obj);
                         }
                     }
-                    if ((jResult["Problems"] != null))
+                    if (jResult["Problems"] != null)
                     {
-                        foreach (Newtonsoft.Json.Linq.JObject sub_obj in (IEnumerable<JToken>)jResult["Problems"])
+                        foreach (Newtonsoft.Json.Linq.JObject sub_obj in jResult["Problems"])
                         {
                             AddListItem(sub_obj);
                         }
                     }
-                    if ((jResult["Requirements"] != null))
+                    if (jResult["Requirements"] != null)
                     {
-                        foreach (Newtonsoft.Json.Linq.JObject sub_obj in (IEnumerable<JToken>)jResult["Requirements"])
+                        foreach (Newtonsoft.Json.Linq.JObject sub_obj in jResult["Requirements"])
                         {
                             AddListItem(sub_obj);
                         }
                     }
-                    if ((jResult["Defects"] != null))
+                    if (jResult["Defects"] != null)
                     {
-                        foreach (Newtonsoft.Json.Linq.JObject sub_obj in (IEnumerable<JToken>)jResult["Defects"])
+                        foreach (Newtonsoft.Json.Linq.JObject sub_obj in jResult["Defects"])
                         {
                             AddListItem(sub_obj);
                         }
                     }
-                    if ((jResult["Developments"] != null))
+                    if (jResult["Developments"] != null)
                     {
-                        foreach (Newtonsoft.Json.Linq.JObject sub_obj in (IEnumerable<JToken>)jResult["Developments"])
+                        foreach (Newtonsoft.Json.Linq.JObject sub_obj in jResult["Developments"])
                         {
                             AddListItem(sub_obj);
                         }
                     }
-                    if ((jResult["Changes"] != null))
+                    if (jResult["Changes"] != null)
                     {
-                        foreach (Newtonsoft.Json.Linq.JObject sub_obj in (IEnumerable<JToken>)jResult["Changes"])
+                        foreach (Newtonsoft.Json.Linq.JObject sub_obj in jResult["Changes"])
                         {
                             AddListItem(sub_obj);
                         }
