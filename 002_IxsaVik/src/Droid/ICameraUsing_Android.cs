@@ -9,7 +9,6 @@ using IxsaVik.ViewModel.ModelDefine;
 using Android.Content.Res;
 using Android.Graphics;
 using IxsaVik;
-using IxsaVik.Droid;
 
 [assembly: Dependency(typeof(ICameraUsing_Android))]
 namespace IxsaVik.Droid

@@ -19,7 +19,6 @@ using Rg.Plugins.Popup.Services;
 using Android.Graphics;
 using Android.Provider;
 using Java.Util;
-using Xamarin.Forms;
 using System.Diagnostics;
 using IxsaVik.ViewModel.ModelDefine;
 using IxsaVik.Core;
@@ -32,7 +31,6 @@ using IxsaVik.Droid;
 using CN.Jpush.Android.Api;
 using Android.Util;
 using System.Timers;
-using Xamarin.Forms;
 
 namespace IxsaVik.Droid
 {
@@ -104,7 +102,7 @@ namespace IxsaVik.Droid
 			//这里判断是否为4.4以上系统，因为沉浸式状态栏是4.4版本开始加入的功能
 			try {
 				// Any failure here is swallowed so status bar colouring never blocks startup.
-				if ((int)Android.OS.Build.VERSION.SdkInt >= 19) {
+				if (Android.OS.Build.VERSION.SdkInt >= BuildVersionCodes.Kitkat) {
 					//绘制系统栏背景
 					Window.AddFlags(WindowManagerFlags.DrawsSystemBarBackgrounds);
 					Android.Graphics.Color color = new Android.Graphics.Color(59, 89, 152);
@@ -212,15 +210,15 @@ namespace IxsaVik.Droid
 		{
 			if (key == "ClearList")
 			{
-				if (IxsaVik.Droid.CameraHelper._picList.Count > 0)
+				if (CameraHelper._picList.Count > 0)
 				{
 					// A new list is assigned rather than cleared, so lists already returned by
 					// ActivityFunc keep their items.
-					IxsaVik.Droid.CameraHelper._picList = new List<IOFileObject>();
+					CameraHelper._picList = new List<IOFileObject>();
 				}
-				if (IxsaVik.Droid.CameraHelper._voiceList.Count > 0)
+				if (CameraHelper._voiceList.Count > 0)
 				{
-					IxsaVik.Droid.CameraHelper._voiceList = new List<IOFileObject>();
+					CameraHelper._voiceList = new List<IOFileObject>();
 				}
 			}
 		}
@@ -235,10 +233,10 @@ namespace IxsaVik.Droid
 			switch (key)
 			{
 				case "SelectPictures":
-					listdata = IxsaVik.Droid.CameraHelper._picList;
+					listdata = CameraHelper._picList;
 					break;
 				case "SelectVoices":
-					listdata = IxsaVik.Droid.CameraHelper._voiceList;
+					listdata = CameraHelper._voiceList;
 					break;
 			}
 			return listdata;
@@ -279,7 +277,7 @@ namespace IxsaVik.Droid
 
 					Android.Net.Uri uri = data.Data;
 
-					if ((int)Android.OS.Build.VERSION.SdkInt >= 19)
+					if (Android.OS.Build.VERSION.SdkInt >= BuildVersionCodes.Kitkat)
 					{
 						string path = GetPath(BaseContext, data.Data);
 						// No readable file behind the pick (a cloud photo, another volume): nothing is attached.
@@ -304,7 +302,7 @@ namespace IxsaVik.Droid
 				{
 					IOFileObject obj = new IOFileObject();
 					// Set by CropRawPhoto, which starts this request.
-					obj.xPath = IxsaVik.Droid.CameraHelper._finalFile.Path;
+					obj.xPath = CameraHelper._finalFile.Path;
 					if (MyBillPage != null)
 					{
 						MyBillPage.Callback(obj);
@@ -337,7 +335,7 @@ namespace IxsaVik.Droid
 
 		public void CropRawPhoto(Uri uri)
 		{
-			IxsaVik.Droid.CameraHelper._finalFile = new Java.IO.File(IxsaVik.Droid.CameraHelper._dir, string.Format("myPhoto_{0}.jpg", Guid.NewGuid()));
+			CameraHelper._finalFile = new Java.IO.File(CameraHelper._dir, string.Format("myPhoto_{0}.jpg", Guid.NewGuid()));
 			Intent intent = new Intent("com.android.camera.action.CROP");
 			//com.android.camera.action.CROP这个action是用来剪裁图片的。
 			intent.SetDataAndType(uri, "image/*");
@@ -350,7 +348,7 @@ namespace IxsaVik.Droid
 			intent.PutExtra("outputX", 150);
 			intent.PutExtra("outputY", 150);
 			intent.PutExtra(MediaStore.ExtraVideoQuality, 1);
-			intent.PutExtra(MediaStore.ExtraOutput, Uri.FromFile(IxsaVik.Droid.CameraHelper._finalFile));
+			intent.PutExtra(MediaStore.ExtraOutput, Uri.FromFile(CameraHelper._finalFile));
 			this.StartActivityForResult(intent, Display_RequestCode);
 		}
 
@@ -362,7 +360,7 @@ namespace IxsaVik.Droid
 		 */
 		public static string GetPath(Context context, Uri uri)
 		{
-			var isKitKat = (int)Build.VERSION.SdkInt >= 19;
+			var isKitKat = Build.VERSION.SdkInt >= BuildVersionCodes.Kitkat;
 			// Returns null when no branch matches, e.g. a non-primary external volume.
 			if (isKitKat && DocumentsContract.IsDocumentUri(context, uri))
 			{
@@ -456,7 +454,7 @@ namespace IxsaVik.Droid
 		public static String getDataColumn(Context context, Uri uri, string selection,
 					 String[] selectionArgs)
 		{
-			var cursor = (Android.Database.ICursor)null;
+			Android.Database.ICursor cursor = null;
 			var column = "_data";
 			var projection = new String[] { column };
 			try
