@@ -42,7 +42,6 @@ namespace IxsaVik.Droid
 				CookieManager cookieManager = CookieManager.Instance;
 				cookieManager.SetAcceptCookie(true);
 				string cookieValue = cookie.Value;
-				string domain = cookie.Domain;
 				string name = cookie.Name;
 				// Only name and value are stored, always under the service URL regardless of the
 				// cookie's own Domain.
@@ -57,9 +56,7 @@ namespace IxsaVik.Droid
 			cookieManager.SetAcceptCookie(true);
 			for (int i = 0; i < cookies.Count; i++)
 			{
-				var cok = cookies[i];
 				string cookieValue = cookies[i].Value;
-				string domain = cookies[i].Domain;
 				string name = cookies[i].Name;
 
 				cookieManager.SetCookie("https://service.example", name + "=" + cookieValue);

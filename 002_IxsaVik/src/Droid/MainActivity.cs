@@ -65,7 +65,7 @@ namespace IxsaVik.Droid
 		public global::Xamarin.Forms.Button MyCickedButton = null;
 		bool isRecoding = false;
 		/// <summary>
-		/// ICameraUsing_Android reaches the activity only through this; it is set at the end of
+		/// CameraUsingImplementation reaches the activity only through this; it is set at the end of
 		/// OnCreate.
 		/// </summary>
 		public static MainActivity MyActivity = null;
@@ -264,7 +264,7 @@ namespace IxsaVik.Droid
 				{
 					IOFileObject obj = new IOFileObject();
 					// The camera app wrote the image to this path, passed as ExtraOutput in
-					// ICameraUsing_Android.Open.
+					// CameraUsingImplementation.Open.
 					obj.xPath = CameraHelper._file.Path;
 					if (MyBillPage != null)
 					{

@@ -20,7 +20,7 @@ namespace IxsaVik.Droid
 		protected override void OnElementChanged(ElementChangedEventArgs<Button> e)
 		{
 			base.OnElementChanged(e);
-			var TestButton = e.NewElement as NewButton;
+			var button = e.NewElement as NewButton;
 			// Down is forwarded as a press; Up, or a cancelled touch such as one taken over by a
 			// scroll, as a release.
 			Control.Touch += delegate (object sender, Android.Views.View.TouchEventArgs args)
@@ -28,13 +28,13 @@ namespace IxsaVik.Droid
 				//按下按钮触发
 				if (args.Event.Action == MotionEventActions.Down)
 				{
-					TestButton.OnPressed();
+					button.OnPressed();
 				}
 
 				//释放按钮触发
 				else if (args.Event.Action == MotionEventActions.Up || args.Event.Action == MotionEventActions.Cancel)
 				{
-					TestButton.OnReleased();
+					button.OnReleased();
 				}
 			};
 		}

@@ -10,12 +10,12 @@ using Android.Content.Res;
 using Android.Graphics;
 using IxsaVik;
 
-[assembly: Dependency(typeof(ICameraUsing_Android))]
+[assembly: Dependency(typeof(CameraUsingImplementation))]
 namespace IxsaVik.Droid
 {
-	public class ICameraUsing_Android  :ICameraUsing
+	public class CameraUsingImplementation  :ICameraUsing
 	{
-		public ICameraUsing_Android()
+		public CameraUsingImplementation()
 		{
 			// Runs before any Open, Select or StartRecord, which all build file names inside
 			// CameraHelper._dir.
