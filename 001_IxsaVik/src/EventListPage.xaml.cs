@@ -15,7 +15,7 @@ namespace IxsaVik
         /// One view model lives for the page's lifetime, so each reload and accept-all acts on the
         /// same instance and its xListItems collection.
         /// </summary>
-        EventListPageVIewModel model = new EventListPageVIewModel();
+        EventListPageViewModel model = new EventListPageViewModel();
         public EventListPage()
         {
             InitializeComponent ();

@@ -14,7 +14,7 @@ namespace IxsaVik
     {
         public String id { get; set; }
 
-        private EventListPageVIewModel model = new ViewModel.EventListPageVIewModel();
+        private EventListPageViewModel model = new ViewModel.EventListPageViewModel();
 
         public EventOnePage()
         {

@@ -18,7 +18,7 @@ namespace IxsaVik.ViewModel
      /// xListItems and xEventOne raise no PropertyChanged, so a bound view is not told when a load
      /// replaces them.
      /// </summary>
-     public class EventListPageVIewModel: INotifyPropertyChanged
+     public class EventListPageViewModel: INotifyPropertyChanged
     {
         #region 模型
         public event PropertyChangedEventHandler PropertyChanged;
